@@ -1,0 +1,44 @@
+using UnityEngine;
+using CjLib;
+
+# if UNITY_EDITOR
+using UnityEditor;
+
+#endif
+
+[ExecuteInEditMode]
+public class ColorBox : MonoBehaviour
+{
+    public bool sameAsBoxCollider;
+    public bool showBox = true;
+    public Color wireColor = Color.white;
+    public Color solidColor = new Color(0, 1, 0, 0.25f);
+
+    public Vector3 center = Vector3.zero;
+    public Vector3 size = new Vector3(10f, 10f, 10f);
+
+    void OnDrawGizmos()
+    {
+        if (showBox)
+        {
+            if (sameAsBoxCollider)
+            {
+                center = GetComponent<BoxCollider>().center;
+                size = GetComponent<BoxCollider>().size;
+            }
+
+            GizmosUtil.DrawBox(
+                transform.TransformPoint(center),
+                transform.rotation,
+                size,
+                solidColor,
+                GizmosUtil.Style.SmoothShaded);
+            GizmosUtil.DrawBox(
+                transform.TransformPoint(center),
+                transform.rotation,
+                size,
+                wireColor,
+                GizmosUtil.Style.Wireframe);
+        }
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+
+#region Array-Class
+
+/// <summary>
+/// The constructor fills every slot, so no item is ever null.
+/// </summary>
+[Serializable]
+public class DataArray
+{
+    public DataItem[] items;
+    public DataArray(int optionDataItemCount)
+    {
+        items = new DataItem[optionDataItemCount];
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i] = new DataItem();
+        }
+    }
+}
+
+[Serializable]
+public class DataItem
+{
+    public string key;
+    public string value;
+}
+#endregion
+
+
+#region newValidClass
+
+[Serializable]
+public class SerializableOptionData
+{
+    public Dictionary<string, string> serializableDictionary;
+    public Dictionary<string, string> serializableRewiredXML;
+
+    public SerializableOptionData ()
+    {
+        serializableDictionary = new Dictionary<string, string>();
+
+        serializableRewiredXML = new Dictionary<string, string>();
+    }
+
+    /// <summary>
+    /// Writes the static OptionsManager dictionaries, not this instance's, as "k,v;k,v;\k,v;".
+    /// Example: {vol:5} and {p0:x} give "vol,5;\p0,x;". A ',', ';' or '\' inside a key or value
+    /// breaks the round trip.
+    /// </summary>
+    public override string ToString()
+    {
+        // Builds the static dictionary first so the reads below never meet null.
+        if (OptionsManager.optionsDictionary == null)
+        {
+            man.optionsManager.InitializeOptionsDictionary(false);
+        }
+
+        string returnString = string.Empty;
+
+        string[] keys = new string[OptionsManager.optionsDictionary.serializableDictionary.Keys.Count];
+        string[] values = new string[keys.Length];
+
+        // Keys and Values enumerate in matching order, so index i pairs each key with its value.
+        OptionsManager.optionsDictionary.serializableDictionary.Keys.CopyTo(keys, 0);
+        OptionsManager.optionsDictionary.serializableDictionary.Values.CopyTo(values, 0);
+
+        for (int i = 0; i < keys.Length; i++)
+            returnString += keys[i] + "," + values[i] + ";";
+
+        keys = new string[OptionsManager.optionsDictionary.serializableRewiredXML.Keys.Count];
+        values = new string[keys.Length];
+
+        OptionsManager.optionsDictionary.serializableRewiredXML.Keys.CopyTo(keys, 0);
+        OptionsManager.optionsDictionary.serializableRewiredXML.Values.CopyTo(values, 0);
+
+        returnString += "\\";
+
+        for (int i = 0; i < keys.Length; i++)
+            returnString += keys[i] + "," + values[i] + ";";
+
+        return returnString;
+
+    }
+
+    /// <summary>
+    /// Reads the ToString format back into the static dictionaries. Entries without exactly one
+    /// comma are skipped, and existing keys are overwritten.
+    /// </summary>
+    public void FromString(string data)
+    {
+        string[] rawData = data.Split('\\');
+
+        string[] rawData1 = rawData[0].Split(';');
+
+        // Keys absent from data keep whatever the reinitialised dictionary holds.
+        man.optionsManager.InitializeOptionsDictionary(false);
+
+        if (rawData.Length > 0)
+        {
+            for (int i = 0; i < rawData1.Length; i++)
+            {
+                if (!rawData1[i].Equals(string.Empty))
+                {
+                    string[] temp = rawData1[i].Split(',');
+                    if (temp.Length == 2)
+                    {
+
+                        // A "RewiredXML" key ends the first section; any later entries in it are
+                        // ignored.
+                        if (temp[0].TrimStart('[') == "RewiredXML")
+                        {
+                            break;
+                        }
+                        else
+                        {
+                            // A leading '[' on keys and leading spaces on values are stripped.
+                            OptionsManager.optionsDictionary.serializableDictionary[temp[0].TrimStart('[')] = temp[1].TrimStart(' ');
+                        }
+                    }
+                }
+            }
+        }
+
+        if ((rawData.Length > 1) && (!string.IsNullOrEmpty(rawData[1])))
+        {
+            rawData1 = rawData[1].Split(';');
+            for (int i = 0; i < rawData1.Length; i++)
+            {
+                if (!rawData1[i].Equals(string.Empty))
+                {
+                    string[] temp = rawData1[i].Split(',');
+                    if (temp.Length == 2)
+                    {
+                        OptionsManager.optionsDictionary.serializableRewiredXML[temp[0].TrimStart('[')] = temp[1].TrimStart(' ');
+                    }
+                }
+            }
+        }
+
+    }
+}
+
+#endregion

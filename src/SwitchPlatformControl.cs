@@ -1,0 +1,10 @@
+using UnityEngine;
+using Rewired;
+
+
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
+public class SwitchPlatformControl : MonoBehaviour
+{
+}
