@@ -1,0 +1,9 @@
+// Stand-in for the GOG Galaxy SDK failure reasons (GOG Galaxy SDK).
+namespace Galaxy.Api
+{
+    public enum FailureReason
+    {
+        FAILURE_REASON_UNDEFINED,
+        FAILURE_REASON_CONNECTION_FAILURE
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Rewired controller type (Rewired input library).
+namespace Rewired
+{
+    public enum ControllerType
+    {
+        Keyboard,
+        Mouse,
+        Joystick,
+        Custom
+    }
+}

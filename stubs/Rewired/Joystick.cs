@@ -1,0 +1,11 @@
+// Stand-in for the Rewired joystick (Rewired input library): made by ReInput.ConnectJoystick.
+namespace Rewired
+{
+    public class Joystick : Controller
+    {
+        internal Joystick(string name, int id)
+            : base(ControllerType.Joystick, name, id)
+        {
+        }
+    }
+}
