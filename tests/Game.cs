@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,12 +30,14 @@ public static class Game
     }
 
     /// <summary>
-    /// Starts the first scenes and runs frames until the first load is done.
+    /// Starts the first scenes and runs frames until a scene beside the global one is loaded and
+    /// faded in.
     /// </summary>
     public static void Boot(params int[] firstScenes)
     {
         Engine.LoadFirstScenes(firstScenes);
-        Until(() => !LevelsManager.loadingScene && !man.levelsManager.IsFading());
+        Until(() => SceneManager.sceneCount > 1 && !LevelsManager.loadingScene && !man.levelsManager.startScene &&
+                    !man.levelsManager.fader.gameObject.activeSelf);
     }
 
     public static void Frames(int count)
