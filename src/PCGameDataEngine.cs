@@ -131,12 +131,10 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         isReady = false;
         string filenameWithoutPath = man.gameDataManager.FileNameWithExtension();
         string backupFilenameWithoutPath = man.gameDataManager.BackupFileNameWithExtension();
-        // The temp name is built here with the extension, but the delete below uses the bare
-        // tempFileName relative to the working folder.
-        string tempFilenameWithoutPath = tempFileName + man.gameDataManager.GetFilesExtension();
         string filetodelete = Path.Combine(basePath, filenameWithoutPath);
         string backupFiletodelete = Path.Combine(basePath, backupFilenameWithoutPath);
-        string tempFiletodelete = Path.Combine(basePath, tempFilenameWithoutPath);
+        // The temp file that a save writes in the save folder.
+        string tempFiletodelete = Path.Combine(basePath, tempFileName);
         if (File.Exists(filetodelete))
         {
             File.Delete(filetodelete);
@@ -152,9 +150,9 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         {
             File.Delete(backupFiletodelete);
         }
-        if (File.Exists(tempFileName))
+        if (File.Exists(tempFiletodelete))
         {
-            File.Delete(tempFileName);
+            File.Delete(tempFiletodelete);
         }
         isReady = true;
     }
