@@ -182,9 +182,8 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
             {
                 if (man.gameDataManager.saveAsJson)
                 {
-                    // In JSON mode ReadAllText is called on the main file even when only the
-                    // backup exists, which throws.
-                    man.gameDataManager.gameData = JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension));
+                    // The main file is read when it exists, else the backup.
+                    man.gameDataManager.gameData = File.Exists(filenameWithExtension) ? JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension)) : null;
                     if (man.gameDataManager.gameData == null)
                     {
                         man.gameDataManager.gameData = JsonUtility.FromJson<GameData>(File.ReadAllText(backupFilename));
