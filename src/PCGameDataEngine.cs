@@ -234,10 +234,11 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
     {
         // The first byte is the format version; an unaccepted value falls back to the headerless
         // legacy layout.
-        gamesaveVersion = buffer[0];
-        if (acceptedSaveVersions.ArrayContains<int>(gamesaveVersion))
+        // Read into a local: the field is the version that the next save writes.
+        byte version = buffer[0];
+        if (acceptedSaveVersions.ArrayContains<int>(version))
         {
-            if (gamesaveVersion == 1)
+            if (version == 1)
             {
                 // Version 1 is tried big-endian first, then little-endian, then as legacy data.
                 try
