@@ -131,12 +131,10 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         isReady = false;
         string filenameWithoutPath = man.gameDataManager.FileNameWithExtension();
         string backupFilenameWithoutPath = man.gameDataManager.BackupFileNameWithExtension();
-        // The temp name is built here with the extension, but the delete below uses the bare
-        // tempFileName relative to the working folder.
-        string tempFilenameWithoutPath = tempFileName + man.gameDataManager.GetFilesExtension();
         string filetodelete = Path.Combine(basePath, filenameWithoutPath);
         string backupFiletodelete = Path.Combine(basePath, backupFilenameWithoutPath);
-        string tempFiletodelete = Path.Combine(basePath, tempFilenameWithoutPath);
+        // The temp file that a save writes in the save folder.
+        string tempFiletodelete = Path.Combine(basePath, tempFileName);
         if (File.Exists(filetodelete))
         {
             File.Delete(filetodelete);
@@ -152,9 +150,9 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         {
             File.Delete(backupFiletodelete);
         }
-        if (File.Exists(tempFileName))
+        if (File.Exists(tempFiletodelete))
         {
-            File.Delete(tempFileName);
+            File.Delete(tempFiletodelete);
         }
         isReady = true;
     }
@@ -184,9 +182,8 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
             {
                 if (man.gameDataManager.saveAsJson)
                 {
-                    // In JSON mode ReadAllText is called on the main file even when only the
-                    // backup exists, which throws.
-                    man.gameDataManager.gameData = JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension));
+                    // The main file is read when it exists, else the backup.
+                    man.gameDataManager.gameData = File.Exists(filenameWithExtension) ? JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension)) : null;
                     if (man.gameDataManager.gameData == null)
                     {
                         man.gameDataManager.gameData = JsonUtility.FromJson<GameData>(File.ReadAllText(backupFilename));
@@ -237,10 +234,11 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
     {
         // The first byte is the format version; an unaccepted value falls back to the headerless
         // legacy layout.
-        gamesaveVersion = buffer[0];
-        if (acceptedSaveVersions.ArrayContains<int>(gamesaveVersion))
+        // Read into a local: the field is the version that the next save writes.
+        byte version = buffer[0];
+        if (acceptedSaveVersions.ArrayContains<int>(version))
         {
-            if (gamesaveVersion == 1)
+            if (version == 1)
             {
                 // Version 1 is tried big-endian first, then little-endian, then as legacy data.
                 try
