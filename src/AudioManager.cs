@@ -35,7 +35,7 @@ public class AudioManager : MonoBehaviour
 
     Coroutine sfxCoroutine, caveReverbCoroutine;
 
-    public bool LerpingMaster { get; private set; }
+    public bool LerpingMaster { get { return lerpingMaster; } }
 
     float masterLerpSpeed;
     /// <summary>
