@@ -1,0 +1,132 @@
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class AudioTests
+{
+    static AudioManager Boot()
+    {
+        Game.Reset();
+        Game.Boot();
+        // Boot returns before the first frame: wait for the splash to be shown
+        Game.Until(() => SceneManager.sceneCount == 2 && !man.levelsManager.fader.gameObject.activeSelf);
+        Time.timeScale = 0;
+        return man.audioManager;
+    }
+
+    static float Vol(string bus)
+    {
+        RuntimeManager.GetBus(bus).getVolume(out float v);
+        return v;
+    }
+
+    static void Saved(string key, string value)
+    {
+        OptionsManager.optionsDictionary.serializableDictionary[key] = value;
+    }
+
+    [Fact]
+    public void MasterFadesInAPauseAFrameLateAndTakesAboutASecond()
+    {
+        AudioManager audio = Boot();
+
+        audio.ChangeMasterVolume(0f);
+        Assert.True(audio.LerpingMaster);
+        Assert.True(audio.ManagerIsLerping());
+        Game.Frames(2);
+        Assert.Equal(1f, Vol("bus:/"));
+        Game.Frames(55);
+        Assert.InRange(Vol("bus:/"), 0.01f, 0.99f);
+        Game.Frames(10);
+        Assert.Equal(0f, Vol("bus:/"));
+        Assert.False(audio.LerpingMaster);
+        Assert.False(audio.ManagerIsLerping());
+    }
+
+    [Fact]
+    public void ThePauseMenuDucksGameplayToAFifthOfTheSavedVolumesAndBack()
+    {
+        AudioManager audio = Boot();
+        Saved("MusicVolume", "0.5");
+        Saved("SFXVolume", "0.8");
+
+        man.menuManager.PauseMenu(true);
+        Game.Frames(70);
+        Assert.Equal(0.1f, Vol("bus:/Music"), 4);
+        foreach (string bus in new[] { "bus:/SFX/Character", "bus:/SFX/Environment", "bus:/SFX/Global" })
+            Assert.Equal(0.16f, Vol(bus), 4);
+
+        man.menuManager.PauseMenu(false);
+        Game.Frames(70);
+        Assert.Equal(0.5f, Vol("bus:/Music"), 4);
+        Assert.Equal(0.8f, Vol("bus:/SFX/Global"), 4);
+    }
+
+    [Fact]
+    public void AReverbFadeTakenOverMidwayGoesOnFromWhereItWas()
+    {
+        AudioManager audio = Boot();
+
+        audio.ChangeCaveReverbValue(0f);
+        Game.Frames(30);
+        float mid = Vol("bus:/SFX/Cave Reverb");
+        Assert.InRange(mid, 0.3f, 0.7f);
+
+        audio.ChangeCaveReverbValue(1f);
+        Assert.Equal(mid, Vol("bus:/SFX/Cave Reverb"));
+        Game.Frames(30);
+        Assert.InRange(Vol("bus:/SFX/Cave Reverb"), mid + 0.1f, 0.95f);
+        Game.Frames(35);
+        Assert.Equal(1f, Vol("bus:/SFX/Cave Reverb"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FadeRules()
+    {
+        AudioManager audio = Boot();
+
+        // Setting master in a fade moves the current value; the fade keeps its target
+        audio.ChangeMasterVolume(0f);
+        Game.Frames(30);
+        audio.SetMasterVolume(0.9f);
+        Assert.Equal(0.9f, Vol("bus:/"));
+        Game.Frames(40);
+        Assert.Equal(0f, Vol("bus:/"));
+
+        audio.ChangeMusicVolume(0.3f);
+        audio.ChangeSFXVolume(0.4f);
+        audio.ChangeVoiceVolume(0.6f);
+        Assert.True(audio.ManagerIsLerping());
+        Game.Frames(30);
+        Assert.InRange(Vol("bus:/Voice"), 0.7f, 0.9f);
+        Game.Frames(35);
+        Assert.False(audio.ManagerIsLerping());
+        Assert.Equal(0.3f, Vol("bus:/Music"));
+        Assert.Equal(0.4f, Vol("bus:/SFX"));
+        Assert.Equal(0.6f, Vol("bus:/Voice"));
+
+        audio.SetSFXVolume(0.7f, true);
+        Assert.Equal(0.7f, Vol("bus:/SFX"));
+        Assert.Equal(0.7f, Vol("bus:/SFX/Environment"));
+
+        // The same gameplay target again does not restart the fade
+        audio.ChangeGameplayVolume(0.5f);
+        Game.Frames(30);
+        audio.ChangeGameplayVolume(0.5f);
+        Game.Frames(35);
+        Assert.Equal(0.5f, Vol("bus:/Music"));
+        Assert.Equal(0.5f, Vol("bus:/SFX/Character"));
+
+        audio.PauseVoiceAudio(true);
+        audio.MuteVoiceAudio(true);
+        RuntimeManager.GetBus("bus:/Voice").getPaused(out bool paused);
+        RuntimeManager.GetBus("bus:/Voice").getMute(out bool muted);
+        Assert.True(paused && muted);
+
+        Saved("MasterVolume", "0.7");
+        Assert.Equal(0.7f, audio.GetMasterVolumeFinal());
+        Assert.Empty(Engine.Exceptions);
+    }
+}
