@@ -1,6 +1,5 @@
 using FMODUnity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class AudioTests
@@ -9,8 +8,6 @@ public class AudioTests
     {
         Game.Reset();
         Game.Boot();
-        // Boot returns before the first frame: wait for the splash to be shown
-        Game.Until(() => SceneManager.sceneCount == 2 && !man.levelsManager.fader.gameObject.activeSelf);
         Time.timeScale = 0;
         return man.audioManager;
     }

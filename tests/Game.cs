@@ -37,7 +37,7 @@ public static class Game
     {
         Engine.LoadFirstScenes(firstScenes);
         Until(() => SceneManager.sceneCount > 1 && !LevelsManager.loadingScene && !man.levelsManager.startScene &&
-                    !man.levelsManager.fader.gameObject.activeSelf);
+                    !man.levelsManager.fader.gameObject.activeSelf && !man.levelsManager.IsFading());
     }
 
     public static void Frames(int count)
