@@ -18,12 +18,6 @@ public class GalaxyTests
     }
 
     // Game.Boot() returns before the splash load starts, so this waits for the splash to show
-    static void ToSplash()
-    {
-        Game.Boot();
-        Game.Until(() => SceneManager.sceneCount == 2 && !man.levelsManager.fader.gameObject.activeSelf && !man.levelsManager.IsFading());
-    }
-
     static bool Unlocked(Ach achievement)
     {
         bool unlocked = false;
@@ -39,7 +33,7 @@ public class GalaxyTests
         string userFolder = Path.Combine(Application.persistentDataPath, "GOG", "42");
         PlaceSave(userFolder, 3);
         PlaceSave(Application.persistentDataPath, 4);
-        ToSplash();
+        Game.Boot();
 
         Assert.True(GogGalaxyManager.UserSignedIn());
         Assert.Equal(3, man.gameDataManager.gameData.currentScene);
@@ -55,7 +49,7 @@ public class GalaxyTests
     {
         Game.Reset();
         PlaceSave(Application.persistentDataPath, 4);
-        ToSplash();
+        Game.Boot();
 
         GogGalaxyManager.EtherbornIAuthListener firstSignIn = GogGalaxyManager.logger;
         Assert.False(GogGalaxyManager.UserSignedIn());
@@ -78,7 +72,7 @@ public class GalaxyTests
     public void TheCompletionAchievementNeedsEveryOtherOne()
     {
         Game.Reset("7");
-        ToSplash();
+        Game.Boot();
 
         foreach (Ach achievement in new[] { Ach.ACH_LEVEL_01, Ach.ACH_LEVEL_02, Ach.ACH_LEVEL_03, Ach.ACH_LEVEL_05 })
             GogGalaxyManager.SetAchievement(achievement);

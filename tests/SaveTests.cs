@@ -2,7 +2,6 @@ using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SaveTests
@@ -14,13 +13,12 @@ public class SaveTests
     static IGameDataEngine Engine => man.platformManager.platformGameDataEngine;
 
     /// <summary>
-    /// Boots, waits for the splash and the sign-in step's load, then sets some progress.
+    /// Boots to the splash, then sets some progress.
     /// </summary>
     static GameData Boot(bool json = false)
     {
         Game.Reset();
         Game.Boot();
-        Game.Until(() => SceneManager.sceneCount == 2 && man.gameDataManager.loadedFile);
         man.gameDataManager.saveAsJson = json;
         GameData d = man.gameDataManager.gameData;
         d.currentScene = 5;
