@@ -128,6 +128,7 @@ public partial class LevelsManager : MonoBehaviour
 
     void Update()
     {
+        fadingVolume = man.audioManager.ManagerIsLerping();
         fading = fadingScreen || fadingVolume;
 
         if (loadLevelParams.shouldLoadLevel)
