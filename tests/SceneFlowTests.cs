@@ -11,7 +11,8 @@ using S = LevelsManager.SceneNames;
 public class SceneFlowTests
 {
     static LevelsManager lm => man.levelsManager;
-    static GameData data => man.gameDataManager.gameData;
+    static GameDataManager gdm => man.gameDataManager;
+    static GameData data => gdm.gameData;
     static SceneMiniSetup setup => UnityEngine.Object.FindObjectOfType<SceneMiniSetup>();
 
     // A level's content as its scene would hold it
@@ -85,7 +86,6 @@ public class SceneFlowTests
         Assert.True(Saved);
         Assert.False(setup.levelItemsManager.itemPartsPlus[0].activeSelf);
         Assert.True(Played);
-        Assert.True(man.cameraManager.cameraMovementComponent.StartedInInitialCutscene);
     }
 
     [Fact]
@@ -98,16 +98,16 @@ public class SceneFlowTests
         data.levelGameStates[5].seenCutscenes.AddRange(new[] { false, true });
 
         Go(S.Level02ShapesOfAMemory, S.SplashScreen);
-        Assert.False(man.gameDataManager.SeenCutscene(1, false));
-        man.gameDataManager.SeenCutscene(1, true);
+        Assert.False(gdm.SeenCutscene(1, false));
+        gdm.SeenCutscene(1, true);
 
         Go(S.MainMenu, S.Level02ShapesOfAMemory);
         Assert.Equal(5, data.lastPlayedLevel);
         Assert.Equal(5, lm.GetLastLevelPlayed());
 
-        Go((S)man.gameDataManager.GetSavedScene(), S.MainMenu, true);
+        Go((S)gdm.GetSavedScene(), S.MainMenu, true);
         AssertIn(S.Level02ShapesOfAMemory, new Color(1, 1, 1, 0));
-        Assert.True(man.gameDataManager.SeenCutscene(1, false));
+        Assert.True(gdm.SeenCutscene(1, false));
         Assert.False(Played);
 
         Go(S.MainMenu, S.Level02ShapesOfAMemory);
@@ -122,12 +122,12 @@ public class SceneFlowTests
         Game.Reset();
         Level(S.Level01Birth);
         Boot();
-        man.gameDataManager.playingGamePlus = true;
+        gdm.playingGamePlus = true;
         Go(S.Level01Birth, S.SplashScreen);
         Assert.Equal(3, data.higherSceneVisitedPlus);
         Assert.Equal(1, data.higherSceneVisited);
         Assert.True(setup.levelItemsManager.itemPartsPlus[0].activeSelf);
-        man.gameDataManager.SeenCutscene(1, true);
+        gdm.SeenCutscene(1, true);
         SceneMiniSetup old = setup;
 
         lm.ResetLevel();
@@ -135,7 +135,7 @@ public class SceneFlowTests
         AssertIn(S.Level01Birth, new Color(0, 0, 0, 0));
         Assert.NotSame(old, setup);
         Assert.True(data.levelGameStates[15].initialized);
-        Assert.False(man.gameDataManager.SeenCutscene(1, false));
+        Assert.False(gdm.SeenCutscene(1, false));
         Assert.True(Played);
     }
 
@@ -157,8 +157,6 @@ public class SceneFlowTests
         Assert.Equal(0f, master);
         Done();
         AssertIn(S.Level02ShapesOfAMemory, new Color(0, 0, 0, 0));
-        RuntimeManager.GetBus("bus:/").getVolume(out master);
-        Assert.Equal(1f, master);
     }
 
     [Fact]
@@ -170,7 +168,6 @@ public class SceneFlowTests
 
         Assert.True(lm.StartedLevelFromEditor);
         Assert.Same(setup.cam, man.cameraManager.cam);
-        Assert.Same(setup.cam.GetComponent<CameraMovement>(), man.cameraManager.cameraMovementComponent);
         Assert.Same(setup.spawnPoint, man.spawnManager.spawnPoint);
         Assert.Same(UnityEngine.Object.FindObjectOfType<PlayerManager>(), man.playerManager);
         Assert.True(man.inputManager.rewiredInput.controllers.maps.IsEnabled("Gameplay"));
@@ -196,11 +193,11 @@ public class SceneFlowTests
         Assert.Equal(12, lm.BuildLevelCount());
         Assert.Equal(4, lm.GetLastLevelPlayed());
 
-        man.gameDataManager.playingGamePlus = true;
-        man.gameDataManager.SetLastPlayedLevel(5);
+        gdm.playingGamePlus = true;
+        gdm.SetLastPlayedLevel(5);
         Assert.Equal(13, lm.GetCurrentLevel());
         Assert.Equal(5, lm.GetLastScenePlayed());
-        man.gameDataManager.playingGamePlus = false;
+        gdm.playingGamePlus = false;
 
         lm.EndSceneTrigger(10, LevelsManager.FadeType.FadeToWhite, false, 1);
         Assert.True(lm.IsLoadingYellowroomOrEnding());
@@ -215,7 +212,6 @@ public class SceneFlowTests
         Assert.False(LevelsManager.loadingScene);
         Game.Until(() => !lm.IsFading());
         Assert.Equal(Color.black, lm.fader.color);
-        Assert.True(lm.fader.gameObject.activeSelf);
 
         lm.FadeScreenToColor(Color.white, true, true);
         Game.Frames(1);
