@@ -33,14 +33,6 @@ public class SceneFlowTests
         });
     }
 
-    // Game.Boot returns before the splash is in: the global scene's own sceneLoaded clears loadingScene
-    static void Boot(params int[] first)
-    {
-        Game.Boot(first);
-        Game.Until(() => SceneManager.sceneCount == 2);
-        Done();
-    }
-
     static void Done()
     {
         Game.Until(() => !LevelsManager.loadingScene && !lm.startScene && !lm.IsFading() && !lm.fader.gameObject.activeSelf);
@@ -69,7 +61,7 @@ public class SceneFlowTests
     {
         Game.Reset();
         Level(S.Level01Birth);
-        Boot();
+        Game.Boot();
 
         Go(S.MainMenu, S.SplashScreen);
         AssertIn(S.MainMenu, new Color(1, 1, 1, 0));
@@ -93,7 +85,7 @@ public class SceneFlowTests
     {
         Game.Reset();
         Level(S.Level02ShapesOfAMemory);
-        Boot();
+        Game.Boot();
         data.levelGameStates[5].initialized = true;
         data.levelGameStates[5].seenCutscenes.AddRange(new[] { false, true });
 
@@ -121,7 +113,7 @@ public class SceneFlowTests
     {
         Game.Reset();
         Level(S.Level01Birth);
-        Boot();
+        Game.Boot();
         gdm.playingGamePlus = true;
         Go(S.Level01Birth, S.SplashScreen);
         Assert.Equal(3, data.higherSceneVisitedPlus);
@@ -145,7 +137,7 @@ public class SceneFlowTests
         Game.Reset();
         Level(S.Level01Birth, s => s.fadeOutVolume = true);
         Level(S.Level02ShapesOfAMemory);
-        Boot();
+        Game.Boot();
         Go(S.Level01Birth, S.SplashScreen);
 
         // A trigger hit late in a screen fade: the volume fade outlasts it
@@ -164,7 +156,7 @@ public class SceneFlowTests
     {
         Game.Reset();
         Level(S.Level02ShapesOfAMemory);
-        Boot(0, (int)S.Level02ShapesOfAMemory);
+        Game.Boot(0, (int)S.Level02ShapesOfAMemory);
 
         Assert.True(lm.StartedLevelFromEditor);
         Assert.Same(setup.cam, man.cameraManager.cam);
@@ -180,7 +172,7 @@ public class SceneFlowTests
     {
         Game.Reset();
         Level(S.LevelXEnding);
-        Boot();
+        Game.Boot();
         Assert.True(lm.WeAreBeforeMainMenu() && lm.WeAreInOrBeforeMainMenu() && !lm.WeAreInMainMenu());
         Assert.False(lm.IsInPlayableScene() || lm.IsInGameLevel() != -1);
         Assert.True(lm.IsInPlayableScene(9) && lm.IsInPlayableScene(3));
