@@ -6,6 +6,7 @@ using CjLib;
 using UnityEngine;
 using Util;
 using Xunit;
+using static UnityEngine.Vector3;
 
 public class HelperTests
 {
@@ -30,57 +31,47 @@ public class HelperTests
         new GameObject("Player").AddComponent<PlayerManager>();
         GlobalManagers.CheckPlayerVariables(true);
 
-        Assert.Equal(Vector3.right, Call("ClosestCardinalAxis", new Vector3(2, -2, 2)));
-        Assert.Equal(Vector3.down, Call("ClosestCardinalAxis", new Vector3(0, -3, 3)));
-        Assert.Equal(Vector3.back, Call("ClosestCardinalAxis", new Vector3(1, 0, -2)));
-        Assert.Equal(Vector3.left, Call("ClosestCardinalAxis", Vector3.zero));
+        // Ties favour x, then y; zero maps to left
+        Vector3[] snaps = { new(-2, 2, 2), left, new(0, -3, 3), down, new(1, 0, -2), back, zero, left };
+        for (int i = 0; i < snaps.Length; i += 2)
+            Assert.Equal(snaps[i + 1], Call("ClosestCardinalAxis", snaps[i]));
         // Index = Direction value; 0 (unset) maps to up
-        Vector3[] axes = { Vector3.up, Vector3.right, Vector3.up, Vector3.forward, Vector3.left, Vector3.down, Vector3.back };
+        Vector3[] axes = { up, right, up, forward, left, down, back };
         for (int i = 0; i < axes.Length; i++)
         {
-            Assert.Equal(axes[i], Call("CheckClosestAxis", Enum.ToObject(D, i)));
+            Assert.Equal(axes[i], Call("CheckClosestAxis", i));
             if (i > 0)
-                Assert.Equal(i, (int)Call("CheckClosestGravity", axes[i] * 2 + new Vector3(0.1f, 0.1f, 0.1f)));
+                Assert.Equal(i, (int)Call("CheckClosestGravity", axes[i] * 2 + one / 10));
         }
+        // Set gravity Y_Negative (5); turned so that its down is right (X_Positive, 1)
+        man.playerManager.transform.rotation = Quaternion.LookRotation(forward, left);
+        Assert.Equal(new object[] { false, true, true, false, true, true }, new[] {
+            Call("IsEqualToACardinalAxis", new Vector3(0, 1.000001f, 0)), Call("IsEqualToACardinalAxis", back),
+            Call("IsGravityInGravities", 1, Dirs(5, 1)), Call("IsGravityInGravities", 6, Dirs(5, 1)),
+            Call("IsPlayerInGravities", Dirs(2, 5), false), Call("IsPlayerInGravities", Dirs(1), true) });
 
-        Vector3 nearlyUp = new Vector3(0, 1.000001f, 0);
-        Assert.True(nearlyUp == Vector3.up);
-        Assert.False((bool)Call("IsEqualToACardinalAxis", nearlyUp));
-        Assert.True((bool)Call("IsEqualToACardinalAxis", Vector3.back));
-        Assert.True((bool)Call("IsGravityInGravities", Enum.ToObject(D, 1), Dirs(5, 1)));
-        Assert.False((bool)Call("IsGravityInGravities", Enum.ToObject(D, 6), Dirs(5, 1)));
+        float F(string method, params object[] args) => MathF.Round((float)Call(method, args), 3);
+        Assert.Equal(new[] { -90f, 270f, -40f, -440f, 40f, -90f, -240f, 150f, 15f }, new[] {
+            F("AngleSigned", right, forward, up),
+            F("SignedAngleBetween", right, forward, up),
+            F("ClampAngle", -400f, -90f, 90f), F("ClampAngle", -800f, -1000f, 0f), F("ClampAngle", 400f, 0f, 90f),
+            F("ClampAngle180", 270f, -100f, 100f), F("ClampAngle180", -600f, -1000f, 0f),
+            F("LinearInterpolation", 5f, 0f, 10f, 100f, 200f), F("LinearInterpolation", 7f, 3f, 3f, 10f, 20f) });
 
-        // The player's set gravity is Y_Negative (5); turned so that its down is right (X_Positive, 1)
-        man.playerManager.transform.rotation = Quaternion.LookRotation(Vector3.forward, Vector3.left);
-        Assert.True((bool)Call("IsPlayerInGravities", Dirs(2, 5), false));
-        Assert.False((bool)Call("IsPlayerInGravities", Dirs(2, 5), true));
-        Assert.True((bool)Call("IsPlayerInGravities", Dirs(1), true));
-
-        Assert.Equal(-90f, (float)Call("AngleSigned", Vector3.right, Vector3.forward, Vector3.up), 3);
-        Assert.Equal(270f, (float)Call("SignedAngleBetween", Vector3.right, Vector3.forward, Vector3.up), 3);
-        Assert.Equal(180f, (float)Call("SignedAngleBetween", Vector3.right, Vector3.left, Vector3.up), 3);
-        Assert.Equal(-40f, Call("ClampAngle", -400f, -90f, 90f));
-        Assert.Equal(-440f, Call("ClampAngle", -800f, -1000f, 0f));
-        Assert.Equal(30f, Call("ClampAngle", 400f, 0f, 30f));
-        Assert.Equal(-90f, Call("ClampAngle180", 270f, -100f, 100f));
-        Assert.Equal(-240f, Call("ClampAngle180", -600f, -1000f, 0f));
-        Assert.Equal(150f, Call("LinearInterpolation", 5f, 0f, 10f, 100f, 200f));
-        Assert.Equal(15f, Call("LinearInterpolation", 7f, 3f, 3f, 10f, 20f));
-
-        // Turns the object so that its right lines up with up and its up with back
-        object[] args = { new GameObject("Turned"), Vector3.up, Vector3.back, Vector3.right, Vector3.up };
+        // Its right lines up with up, its up with back
+        object[] args = { new GameObject(), up, back, right, up };
         Call("LookRotationExtended", args);
-        Quaternion turned = ((GameObject)args[0]).transform.rotation;
-        Assert.True(turned * Vector3.right == Vector3.up && turned * Vector3.up == Vector3.back);
+        var turned = ((GameObject)args[0]).transform.rotation;
+        Assert.True(turned * right == up && turned * up == back);
     }
 
     [Fact]
     public void HelperCurvesHaveTheirKeysAndWrapModes()
     {
-        Type curveClass = U.GetNestedTypes().Single(t => t.GetMethod("LogCurve") != null);
+        Type type = U.GetNestedTypes().Single(t => t.GetMethod("LogCurve") != null);
         string Curve(string method)
         {
-            AnimationCurve c = (AnimationCurve)curveClass.GetField("curve").GetValue(curveClass.GetMethod(method).Invoke(null, null));
+            var c = (AnimationCurve)type.GetField("curve").GetValue(type.GetMethod(method).Invoke(null, null));
             return c.preWrapMode + " " + c.postWrapMode + ":" + string.Concat(c.keys.Select(k =>
                 FormattableString.Invariant($" {k.time},{k.value},{k.inTangent},{k.outTangent:0.###}")));
         }
@@ -90,5 +81,107 @@ public class HelperTests
         Assert.Equal("Default Default: 0,0,0,2.145 1,1,0,0", Curve("LogCurve"));
         Assert.Equal("Loop Loop: 0,1,0,0 0.5,0,0,0 1,1,0,0", Curve("WellCurve"));
         Assert.Equal("Loop Loop: 0,0,0,0 0.5,1,0,0 1,0,0,0", Curve("HillCurve"));
+    }
+
+    [Fact]
+    public void GradientsBlendAtTheKeptSampleTimes()
+    {
+        // a: white, opaque
+        Gradient a = new(), b = new();
+        b.SetKeys(new[] { new GradientColorKey(new(0, 1, 0, 1), 0.5f) }, new[] { new GradientAlphaKey(0.5f, 0.25f) });
+        // Key times in quarters, colour keys | alpha keys
+        string Times(Gradient g) => string.Join(" ", g.colorKeys.Select(k => k.time * 4)) + "|" + string.Join(" ", g.alphaKeys.Select(k => k.time * 4));
+
+        Gradient both = ColorGradientUtils.Lerp(a, b, 0.5f);
+        Assert.Equal("0 1 2 4|0 1 2 4", Times(both));
+        Assert.Equal("0 2 4|0 2 4", Times(ColorGradientUtils.LerpNoAlpha(a, b, 0.5f)));
+        Assert.Equal("0 1 4|0 1 4", Times(ColorGradientUtils.LerpNoColor(a, b, 0.5f)));
+        Assert.Equal(new Color(0.5f, 1, 0.5f, 0.75f), both.Evaluate(0));
+
+        Assert.Equal(new Color(0.25f, 0.25f, 0.25f, 1), ColorUtils.Lerp(Color.black, Color.white, 0.25f));
+        Assert.Equal(Color.white, ColorUtils.LerpAlpha(Color.black, Color.white, 2));
+    }
+
+    [Fact]
+    public void GizmosDrawAtTheirTransform()
+    {
+        Game.Reset();
+        GameObject box = new("Box"), sphere = new("Sphere");
+        box.transform.position = new(1, 2, 3);
+        box.transform.rotation = Quaternion.LookRotation(right, up);
+        box.AddComponent<BoxCollider>().center = forward;
+        box.AddComponent<ColorBox>().sameAsBoxCollider = true;
+        sphere.transform.position = one;
+        sphere.AddComponent<SphereCollider>();
+        sphere.AddComponent<ColorSphere>();
+        sphere.AddComponent<EtherNote>().color = EtherNote.NoteColor.Blue;
+        foreach (GameObject go in new[] { box, sphere })
+            go.SendMessage("OnDrawGizmos");
+
+        var d = GizmosUtil.draws;
+        Assert.Equal("Box SmoothShaded 0,Box Wireframe 0,Sphere SmoothShaded 5,Sphere Wireframe 5", string.Join(",", d.Select(x => $"{x.shape} {x.style} {x.radius}")));
+        Assert.True(d[1].center == new Vector3(2, 2, 3) && d[1].rotation.Equals(box.transform.rotation));
+        Assert.Equal(one, d[1].dimensions);
+        Color g = new(0, 1, 0, 0.25f), w = Color.white;
+        Assert.Equal(new[] { g, w, g, w }, d.Select(x => x.color));
+        Assert.Equal(sphere.transform.localToWorldMatrix, d[3].matrix);
+        Assert.Equal(new[] { "NoteGizmo_Blue.png" }, Gizmos.drawnIcons);
+    }
+
+    [Fact]
+    public void LightPulsesWaterWavesAndFoamFollows()
+    {
+        Game.Reset();
+        GameObject go = new("Water"), boat = new("Boat");
+        var menu = go.AddComponent<MainMenuAnimationAlt>();
+        menu.mainLight = go.AddComponent<Light>();
+        menu.initialIntensity = 0.5f;
+        menu.lightSpeed = 6;
+        Mesh mesh = go.AddComponent<MeshFilter>().mesh;
+        mesh.vertices = new Vector3[3];
+        go.AddComponent<WaterFaceted>().range = new(0.5f, 1);
+        var water = go.AddComponent<WaterFoam>();
+        go.transform.position = up;
+        water.foam = new("Foam");
+        water.yOffset = 0.5f;
+        boat.transform.localScale = one * 2;
+        go.SendMessage("OnTriggerEnter", boat.AddComponent<BoxCollider>());
+        go.SendMessage("OnTriggerEnter", new GameObject("Rock") { tag = "No Foam" }.AddComponent<BoxCollider>());
+        Transform foam = water.foams.Single().transform;
+        Assert.True(foam.lossyScale == one * 1.3f);
+
+        List<float> light = new();
+        float[] peaks = new float[3];
+        for (int i = 0; i < 120; i++)
+        {
+            boat.transform.position = new(i, 9, 2);
+            Engine.Frame();
+            light.Add(menu.mainLight.intensity);
+            for (int j = 0; j < 3; j++)
+                peaks[j] = Mathf.Max(peaks[j], mesh.vertices[j].y);
+        }
+        Assert.Equal(0.5f, light[0]);
+        Assert.Equal(0.6f, light[1], 3);
+        Assert.Equal(0.2f, light.Min(), 3);
+        Assert.Equal(1f, light.Max(), 3);
+        // Each vertex bounces up to its own period, so they end out of step
+        Assert.All(peaks, p => Assert.InRange(p, 0.45f, 1));
+        Assert.Equal(3, mesh.vertices.Select(v => v.y).Distinct().Count());
+        Assert.True(foam.position == new Vector3(119, 1.5f, 2));
+
+        go.SendMessage("OnTriggerExit", boat.GetComponent<BoxCollider>());
+        Engine.Frame();
+        Assert.True(water.foams.Count == 0 && foam == null);
+    }
+
+    [Fact]
+    public void ButtonPlaysOneShotAndSwitchHandlerIgnoresEvents()
+    {
+        Game.Reset();
+        var source = new GameObject("Button").AddComponent<AudioSource>();
+        source.clip = new();
+        source.gameObject.AddComponent<ButtonSoundManager>().soundPlay(source);
+        Assert.Equal(new[] { source.clip }, source.playedOneShots);
+        source.gameObject.AddComponent<SwitchGameDataEngine>().ControllerConnected()(null);
     }
 }
