@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CjLib;
@@ -7,22 +6,10 @@ using UnityEngine;
 using Util;
 using Xunit;
 using static UnityEngine.Vector3;
+using Dir = EtherbornUtils.Direction;
 
 public class HelperTests
 {
-    // The helpers class, reached through the type of the player's gravity
-    static readonly Type D = typeof(PlayerManager).GetField("gravity").FieldType, U = D.DeclaringType;
-
-    static object Call(string method, params object[] args) => U.GetMethod(method).Invoke(null, args);
-
-    static object Dirs(params int[] values)
-    {
-        IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(D));
-        foreach (int v in values)
-            list.Add(Enum.ToObject(D, v));
-        return list;
-    }
-
     [Fact]
     public void HelperRulesSnapCompareAndMeasure()
     {
@@ -34,53 +21,55 @@ public class HelperTests
         // Ties favour x, then y; zero maps to left
         Vector3[] snaps = { new(-2, 2, 2), left, new(0, -3, 3), down, new(1, 0, -2), back, zero, left };
         for (int i = 0; i < snaps.Length; i += 2)
-            Assert.Equal(snaps[i + 1], Call("ClosestCardinalAxis", snaps[i]));
+            Assert.Equal(snaps[i + 1], EtherbornUtils.ClosestCardinalAxis(snaps[i]));
         // Index = Direction value; 0 (unset) maps to up
         Vector3[] axes = { up, right, up, forward, left, down, back };
         for (int i = 0; i < axes.Length; i++)
         {
-            Assert.Equal(axes[i], Call("CheckClosestAxis", i));
+            Assert.Equal(axes[i], EtherbornUtils.CheckClosestAxis((Dir)i));
             if (i > 0)
-                Assert.Equal(i, (int)Call("CheckClosestGravity", axes[i] * 2 + one / 10));
+                Assert.Equal((Dir)i, EtherbornUtils.CheckClosestGravity(axes[i] * 2 + one / 10));
         }
-        // Set gravity Y_Negative (5); turned so that its down is right (X_Positive, 1)
+        Assert.False(EtherbornUtils.IsEqualToACardinalAxis(new Vector3(0, 1.000001f, 0)));
+        Assert.True(EtherbornUtils.IsEqualToACardinalAxis(back));
+        Assert.True(EtherbornUtils.IsGravityInGravities(Dir.X_Positive, new() { Dir.Y_Negative, Dir.X_Positive }));
+        Assert.False(EtherbornUtils.IsGravityInGravities(Dir.Z_Negative, new() { Dir.Y_Negative, Dir.X_Positive }));
+        // The set gravity is Y_Negative; turned so that its down is right, the immediate one is X_Positive
         man.playerManager.transform.rotation = Quaternion.LookRotation(forward, left);
-        Assert.Equal(new object[] { false, true, true, false, true, true }, new[] {
-            Call("IsEqualToACardinalAxis", new Vector3(0, 1.000001f, 0)), Call("IsEqualToACardinalAxis", back),
-            Call("IsGravityInGravities", 1, Dirs(5, 1)), Call("IsGravityInGravities", 6, Dirs(5, 1)),
-            Call("IsPlayerInGravities", Dirs(2, 5), false), Call("IsPlayerInGravities", Dirs(1), true) });
+        Assert.True(EtherbornUtils.IsPlayerInGravities(new() { Dir.Y_Positive, Dir.Y_Negative }));
+        Assert.True(EtherbornUtils.IsPlayerInGravities(new() { Dir.X_Positive }, true));
 
-        float F(string method, params object[] args) => MathF.Round((float)Call(method, args), 3);
-        Assert.Equal(new[] { -90f, 270f, -40f, -440f, 40f, -90f, -240f, 150f, 15f }, new[] {
-            F("AngleSigned", right, forward, up),
-            F("SignedAngleBetween", right, forward, up),
-            F("ClampAngle", -400f, -90f, 90f), F("ClampAngle", -800f, -1000f, 0f), F("ClampAngle", 400f, 0f, 90f),
-            F("ClampAngle180", 270f, -100f, 100f), F("ClampAngle180", -600f, -1000f, 0f),
-            F("LinearInterpolation", 5f, 0f, 10f, 100f, 200f), F("LinearInterpolation", 7f, 3f, 3f, 10f, 20f) });
+        Assert.Equal(-90f, EtherbornUtils.AngleSigned(right, forward, up), 3);
+        Assert.Equal(270f, EtherbornUtils.SignedAngleBetween(right, forward, up), 3);
+        Assert.Equal(-40f, EtherbornUtils.ClampAngle(-400f, -90f, 90f));
+        Assert.Equal(-440f, EtherbornUtils.ClampAngle(-800f, -1000f, 0f));
+        Assert.Equal(40f, EtherbornUtils.ClampAngle(400f, 0f, 90f));
+        Assert.Equal(-90f, EtherbornUtils.ClampAngle180(270f, -100f, 100f));
+        Assert.Equal(-240f, EtherbornUtils.ClampAngle180(-600f, -1000f, 0f));
+        Assert.Equal(150f, EtherbornUtils.LinearInterpolation(5f, 0f, 10f, 100f, 200f));
+        Assert.Equal(15f, EtherbornUtils.LinearInterpolation(7f, 3f, 3f, 10f, 20f));
 
         // Its right lines up with up, its up with back
-        object[] args = { new GameObject(), up, back, right, up };
-        Call("LookRotationExtended", args);
-        var turned = ((GameObject)args[0]).transform.rotation;
-        Assert.True(turned * right == up && turned * up == back);
+        GameObject turned = new GameObject();
+        EtherbornUtils.LookRotationExtended(ref turned, up, back, right, up);
+        Assert.True(turned.transform.rotation * right == up && turned.transform.rotation * up == back);
     }
 
     [Fact]
     public void HelperCurvesHaveTheirKeysAndWrapModes()
     {
-        Type type = U.GetNestedTypes().Single(t => t.GetMethod("LogCurve") != null);
-        string Curve(string method)
+        string Curve(EtherbornUtils.EtherCurve curve)
         {
-            var c = (AnimationCurve)type.GetField("curve").GetValue(type.GetMethod(method).Invoke(null, null));
+            AnimationCurve c = curve.curve;
             return c.preWrapMode + " " + c.postWrapMode + ":" + string.Concat(c.keys.Select(k =>
                 FormattableString.Invariant($" {k.time},{k.value},{k.inTangent},{k.outTangent:0.###}")));
         }
 
-        Assert.Equal("Default Default: 0,0,1,1 1,1,1,1", Curve("LinearCurve"));
-        Assert.Equal("Default Default: 0,0,0,0 1,1,0,0", Curve("EasyInOutCurve"));
-        Assert.Equal("Default Default: 0,0,0,2.145 1,1,0,0", Curve("LogCurve"));
-        Assert.Equal("Loop Loop: 0,1,0,0 0.5,0,0,0 1,1,0,0", Curve("WellCurve"));
-        Assert.Equal("Loop Loop: 0,0,0,0 0.5,1,0,0 1,0,0,0", Curve("HillCurve"));
+        Assert.Equal("Default Default: 0,0,1,1 1,1,1,1", Curve(EtherbornUtils.EtherCurve.LinearCurve()));
+        Assert.Equal("Default Default: 0,0,0,0 1,1,0,0", Curve(EtherbornUtils.EtherCurve.EasyInOutCurve()));
+        Assert.Equal("Default Default: 0,0,0,2.145 1,1,0,0", Curve(EtherbornUtils.EtherCurve.LogCurve()));
+        Assert.Equal("Loop Loop: 0,1,0,0 0.5,0,0,0 1,1,0,0", Curve(EtherbornUtils.EtherCurve.WellCurve()));
+        Assert.Equal("Loop Loop: 0,0,0,0 0.5,1,0,0 1,0,0,0", Curve(EtherbornUtils.EtherCurve.HillCurve()));
     }
 
     [Fact]
