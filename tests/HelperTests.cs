@@ -147,7 +147,7 @@ public class HelperTests
             Engine.Frame();
             light.Add(menu.mainLight.intensity);
             for (int j = 0; j < 3; j++)
-                peaks[j] = Mathf.Max(peaks[j], mesh.vertices[j].y);
+                peaks[j] = Math.Max(peaks[j], mesh.vertices[j].y);
         }
         Assert.Equal(0.5f, light[0]);
         Assert.Equal(0.6f, light[1], 3);

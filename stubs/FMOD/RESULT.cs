@@ -1,12 +1,8 @@
-// Stand-in for the FMOD result codes (FMOD middleware): only the few codes the stand-ins return.
+// Stand-in for the FMOD result codes (FMOD middleware): the stand-in always succeeds.
 namespace FMOD
 {
     public enum RESULT
     {
-        OK,
-        ERR_INVALID_HANDLE,
-        ERR_INVALID_PARAM,
-        ERR_NOTREADY,
-        ERR_EVENT_NOTFOUND
+        OK
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Rewired controller (Rewired input library): only its type, name and id; no device behind it.
+// Stand-in for the Rewired controller (Rewired input library): only its type and name; no device behind it.
 namespace Rewired
 {
     public class Controller
@@ -7,13 +7,10 @@ namespace Rewired
 
         public string name { get; private set; }
 
-        public int id { get; private set; }
-
-        public Controller(ControllerType type, string name, int id)
+        internal Controller(ControllerType type, string name)
         {
             this.type = type;
             this.name = name;
-            this.id = id;
         }
     }
 }

@@ -1,19 +1,7 @@
-// Stand-in for the Rewired connection event arguments (Rewired input library).
+// Stand-in for the Rewired connection event arguments (Rewired input library): the scripts read none of them.
 namespace Rewired
 {
     public class ControllerStatusChangedEventArgs
     {
-        public ControllerType controllerType { get; private set; }
-
-        public int controllerId { get; private set; }
-
-        public string name { get; private set; }
-
-        public ControllerStatusChangedEventArgs(ControllerType controllerType, int controllerId, string name)
-        {
-            this.controllerType = controllerType;
-            this.controllerId = controllerId;
-            this.name = name;
-        }
     }
 }

@@ -3,8 +3,8 @@ namespace Rewired
 {
     public class Joystick : Controller
     {
-        internal Joystick(string name, int id)
-            : base(ControllerType.Joystick, name, id)
+        internal Joystick(string name)
+            : base(ControllerType.Joystick, name)
         {
         }
     }

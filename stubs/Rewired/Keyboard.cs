@@ -7,7 +7,7 @@ namespace Rewired
         private string pendingKey;
 
         internal Keyboard()
-            : base(ControllerType.Keyboard, "Keyboard", 0)
+            : base(ControllerType.Keyboard, "Keyboard")
         {
         }
 

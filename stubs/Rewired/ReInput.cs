@@ -44,7 +44,6 @@ namespace Rewired
 
         private static List<Joystick> joysticks = new List<Joystick>();
 
-        private static int nextJoystickId = 0;
 
         private static PlayerHelper playerHelper = new PlayerHelper();
 
@@ -68,15 +67,11 @@ namespace Rewired
         // Stand-in only: plugs in a joystick, makes it player 0's last active controller and raises ControllerConnectedEvent.
         public static Joystick ConnectJoystick(string name)
         {
-            Joystick joystick = new Joystick(name, nextJoystickId++);
+            Joystick joystick = new Joystick(name);
             joysticks.Add(joystick);
             players.GetPlayer(0).controllers.lastActive = joystick;
 
-            Action<ControllerStatusChangedEventArgs> handler = ControllerConnectedEvent;
-            if (handler != null)
-            {
-                handler(new ControllerStatusChangedEventArgs(ControllerType.Joystick, joystick.id, joystick.name));
-            }
+            ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs());
             return joystick;
         }
 
@@ -95,11 +90,7 @@ namespace Rewired
                 }
             }
 
-            Action<ControllerStatusChangedEventArgs> handler = ControllerDisconnectedEvent;
-            if (handler != null)
-            {
-                handler(new ControllerStatusChangedEventArgs(ControllerType.Joystick, joystick.id, joystick.name));
-            }
+            ControllerDisconnectedEvent?.Invoke(new ControllerStatusChangedEventArgs());
         }
 
         // Stand-in only: the keyboard becomes player 0's last active controller and the key waits for the next poll.

@@ -62,11 +62,6 @@ namespace UnityEngine
             }
         }
 
-        public int length
-        {
-            get { return m_Keys.Count; }
-        }
-
         public WrapMode preWrapMode { get; set; } = WrapMode.Default;
 
         public WrapMode postWrapMode { get; set; } = WrapMode.Default;

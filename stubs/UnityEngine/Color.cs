@@ -8,14 +8,6 @@ namespace UnityEngine
         public float b;
         public float a;
 
-        public Color(float r, float g, float b)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            a = 1f;
-        }
-
         public Color(float r, float g, float b, float a)
         {
             this.r = r;

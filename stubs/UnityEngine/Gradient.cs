@@ -1,4 +1,5 @@
 // Stand-in for the engine's Gradient and its keys (UnityEngine); no engine here.
+using System;
 using System.Linq;
 
 namespace UnityEngine
@@ -29,121 +30,50 @@ namespace UnityEngine
 
     public class Gradient
     {
-        private GradientColorKey[] m_ColorKeys;
-        private GradientAlphaKey[] m_AlphaKeys;
-
-        public Gradient()
-        {
-            m_ColorKeys = new GradientColorKey[]
-            {
-                new GradientColorKey(Color.white, 0f),
-                new GradientColorKey(Color.white, 1f)
-            };
-            m_AlphaKeys = new GradientAlphaKey[]
-            {
-                new GradientAlphaKey(1f, 0f),
-                new GradientAlphaKey(1f, 1f)
-            };
-        }
+        private GradientColorKey[] colorKeyList = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        private GradientAlphaKey[] alphaKeyList = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
         public GradientColorKey[] colorKeys
         {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-            set { m_ColorKeys = SortedColorKeys(value); }
+            get { return (GradientColorKey[])colorKeyList.Clone(); }
         }
 
         public GradientAlphaKey[] alphaKeys
         {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { m_AlphaKeys = SortedAlphaKeys(value); }
+            get { return (GradientAlphaKey[])alphaKeyList.Clone(); }
         }
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {
-            m_ColorKeys = SortedColorKeys(colorKeys);
-            m_AlphaKeys = SortedAlphaKeys(alphaKeys);
+            colorKeyList = colorKeys.OrderBy(k => k.time).ToArray();
+            alphaKeyList = alphaKeys.OrderBy(k => k.time).ToArray();
         }
 
+        /// <summary>
+        /// The colour from the colour keys and the alpha from the alpha keys, each clamped at the ends.
+        /// </summary>
         public Color Evaluate(float time)
         {
-            Color rgb = Color.white;
-            int count = m_ColorKeys.Length;
-            if (count > 0)
-            {
-                int i = 0;
-                while (i < count && m_ColorKeys[i].time < time)
-                {
-                    i++;
-                }
-                if (i == 0)
-                {
-                    rgb = m_ColorKeys[0].color;
-                }
-                else if (i == count)
-                {
-                    rgb = m_ColorKeys[count - 1].color;
-                }
-                else
-                {
-                    GradientColorKey k0 = m_ColorKeys[i - 1];
-                    GradientColorKey k1 = m_ColorKeys[i];
-                    rgb = Color.Lerp(k0.color, k1.color, Fraction(k0.time, k1.time, time));
-                }
-            }
-
-            float alpha = 1f;
-            count = m_AlphaKeys.Length;
-            if (count > 0)
-            {
-                int i = 0;
-                while (i < count && m_AlphaKeys[i].time < time)
-                {
-                    i++;
-                }
-                if (i == 0)
-                {
-                    alpha = m_AlphaKeys[0].alpha;
-                }
-                else if (i == count)
-                {
-                    alpha = m_AlphaKeys[count - 1].alpha;
-                }
-                else
-                {
-                    GradientAlphaKey k0 = m_AlphaKeys[i - 1];
-                    GradientAlphaKey k1 = m_AlphaKeys[i];
-                    alpha = Mathf.Lerp(k0.alpha, k1.alpha, Fraction(k0.time, k1.time, time));
-                }
-            }
-
-            return new Color(rgb.r, rgb.g, rgb.b, alpha);
+            return new Color(
+                Blend(colorKeyList, k => k.time, k => k.color.r, time),
+                Blend(colorKeyList, k => k.time, k => k.color.g, time),
+                Blend(colorKeyList, k => k.time, k => k.color.b, time),
+                Blend(alphaKeyList, k => k.time, k => k.alpha, time));
         }
 
-        private static float Fraction(float t0, float t1, float time)
+        private static float Blend<T>(T[] keys, Func<T, float> keyTime, Func<T, float> value, float time)
         {
-            if (t1 <= t0)
+            int i = 0;
+            while (i < keys.Length && keyTime(keys[i]) < time)
             {
-                return 1f;
+                i++;
             }
-            return (time - t0) / (t1 - t0);
-        }
-
-        private static GradientColorKey[] SortedColorKeys(GradientColorKey[] keys)
-        {
-            if (keys == null)
+            if (i == 0 || i == keys.Length)
             {
-                return new GradientColorKey[0];
+                return value(keys[i == 0 ? 0 : i - 1]);
             }
-            return keys.OrderBy(k => k.time).ToArray();
-        }
-
-        private static GradientAlphaKey[] SortedAlphaKeys(GradientAlphaKey[] keys)
-        {
-            if (keys == null)
-            {
-                return new GradientAlphaKey[0];
-            }
-            return keys.OrderBy(k => k.time).ToArray();
+            float t0 = keyTime(keys[i - 1]);
+            return Mathf.Lerp(value(keys[i - 1]), value(keys[i]), (time - t0) / (keyTime(keys[i]) - t0));
         }
     }
 }

@@ -42,24 +42,6 @@ namespace UnityEngine
             return m;
         }
 
-        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-        {
-            Matrix4x4 r = new Matrix4x4();
-            for (int row = 0; row < 4; row++)
-            {
-                for (int col = 0; col < 4; col++)
-                {
-                    float sum = 0f;
-                    for (int k = 0; k < 4; k++)
-                    {
-                        sum += a.Get(row, k) * b.Get(k, col);
-                    }
-                    r.Set(row, col, sum);
-                }
-            }
-            return r;
-        }
-
         public Vector3 MultiplyPoint(Vector3 point)
         {
             float x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
@@ -67,52 +49,6 @@ namespace UnityEngine
             float z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
             float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
             return new Vector3(x / w, y / w, z / w);
-        }
-
-        private float Get(int row, int col)
-        {
-            switch (row * 4 + col)
-            {
-                case 0: return m00;
-                case 1: return m01;
-                case 2: return m02;
-                case 3: return m03;
-                case 4: return m10;
-                case 5: return m11;
-                case 6: return m12;
-                case 7: return m13;
-                case 8: return m20;
-                case 9: return m21;
-                case 10: return m22;
-                case 11: return m23;
-                case 12: return m30;
-                case 13: return m31;
-                case 14: return m32;
-                default: return m33;
-            }
-        }
-
-        private void Set(int row, int col, float value)
-        {
-            switch (row * 4 + col)
-            {
-                case 0: m00 = value; break;
-                case 1: m01 = value; break;
-                case 2: m02 = value; break;
-                case 3: m03 = value; break;
-                case 4: m10 = value; break;
-                case 5: m11 = value; break;
-                case 6: m12 = value; break;
-                case 7: m13 = value; break;
-                case 8: m20 = value; break;
-                case 9: m21 = value; break;
-                case 10: m22 = value; break;
-                case 11: m23 = value; break;
-                case 12: m30 = value; break;
-                case 13: m31 = value; break;
-                case 14: m32 = value; break;
-                default: m33 = value; break;
-            }
         }
     }
 }

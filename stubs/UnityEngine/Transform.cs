@@ -82,11 +82,7 @@ namespace UnityEngine
 
         public Matrix4x4 localToWorldMatrix
         {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
-                return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
-            }
+            get { return Matrix4x4.TRS(position, rotation, lossyScale); }
         }
 
         public Vector3 TransformPoint(Vector3 position)

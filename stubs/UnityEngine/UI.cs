@@ -16,7 +16,6 @@ namespace UnityEngine.UI
 
     public class Text : MonoBehaviour
     {
-        public string text;
     }
 
     public class HorizontalLayoutGroup : MonoBehaviour
