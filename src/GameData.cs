@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -72,7 +73,7 @@ public class GameData
                justFinishedGamePlus == other.justFinishedGamePlus &&
                lastPlayedLevel == other.lastPlayedLevel &&
                lastPlayedLevelPlus == other.lastPlayedLevelPlus &&
-               LevelStatesEqual(levelGameStates, other.levelGameStates) &&
+               ListsEqual(levelGameStates, other.levelGameStates, (x, y) => x.initialized == y.initialized && ListsEqual(x.seenCutscenes, y.seenCutscenes)) &&
                ListsEqual(openOverworldRoads, other.openOverworldRoads) &&
                ListsEqual(openOverworldRoadsPlus, other.openOverworldRoadsPlus) &&
                ListsEqual(yellowRoomSeenStoryCutscenes, other.yellowRoomSeenStoryCutscenes) &&
@@ -84,7 +85,7 @@ public class GameData
         return list == null ? new List<bool>() : new List<bool>(list);
     }
 
-    private static bool ListsEqual(List<bool> a, List<bool> b)
+    private static bool ListsEqual<T>(List<T> a, List<T> b, Func<T, T, bool> equal)
     {
         if (a == null || b == null)
         {
@@ -96,7 +97,7 @@ public class GameData
         }
         for (int i = 0; i < a.Count; i++)
         {
-            if (a[i] != b[i])
+            if (!equal(a[i], b[i]))
             {
                 return false;
             }
@@ -104,30 +105,8 @@ public class GameData
         return true;
     }
 
-    private static bool LevelStatesEqual(List<LevelGameState> a, List<LevelGameState> b)
+    private static bool ListsEqual(List<bool> a, List<bool> b)
     {
-        if (a == null || b == null)
-        {
-            return a == b;
-        }
-        if (a.Count != b.Count)
-        {
-            return false;
-        }
-        for (int i = 0; i < a.Count; i++)
-        {
-            if (a[i] == null || b[i] == null)
-            {
-                if (a[i] != b[i])
-                {
-                    return false;
-                }
-            }
-            else if (a[i].initialized != b[i].initialized || !ListsEqual(a[i].seenCutscenes, b[i].seenCutscenes))
-            {
-                return false;
-            }
-        }
-        return true;
+        return ListsEqual(a, b, (x, y) => x == y);
     }
 }
