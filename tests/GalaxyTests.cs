@@ -17,7 +17,6 @@ public class GalaxyTests
         File.WriteAllBytes(Path.Combine(folder, "gamedata.dat"), save);
     }
 
-    // Game.Boot() returns before the splash load starts, so this waits for the splash to show
     static bool Unlocked(Ach achievement)
     {
         bool unlocked = false;
