@@ -1,5 +1,6 @@
 // Stand-in for the Rewired player (Rewired input library): every player sees the one keyboard and every connected joystick.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Rewired
 {
@@ -35,25 +36,9 @@ namespace Rewired
             // The index-th connected controller of type T (keyboard first, then joysticks by connection), or null.
             public T GetController<T>(int index) where T : Controller
             {
-                List<Controller> all = new List<Controller>();
-                all.Add(ReInput.controllers.Keyboard);
+                List<Controller> all = new List<Controller> { ReInput.controllers.Keyboard };
                 all.AddRange(ReInput.ConnectedJoysticks);
-
-                int found = 0;
-                foreach (Controller controller in all)
-                {
-                    T match = controller as T;
-                    if (match == null)
-                    {
-                        continue;
-                    }
-                    if (found == index)
-                    {
-                        return match;
-                    }
-                    found++;
-                }
-                return null;
+                return all.OfType<T>().ElementAtOrDefault(index);
             }
         }
 

@@ -44,7 +44,6 @@ namespace Rewired
 
         private static List<Joystick> joysticks = new List<Joystick>();
 
-
         private static PlayerHelper playerHelper = new PlayerHelper();
 
         private static ControllerHelper controllerHelper = new ControllerHelper();
