@@ -221,7 +221,7 @@ public partial class LevelsManager : MonoBehaviour
 
             if (!loadingScene)
             {
-                loadLevelParams.AskForSceneLoad(levelIndex);
+                LoadSceneAdditive(levelIndex, true, false, GetActiveSceneIndex());
             }
         }
     }
@@ -229,7 +229,7 @@ public partial class LevelsManager : MonoBehaviour
     public void LoadLastLevel()
     {
         Time.timeScale = 1;
-        loadLevelParams.AskForSceneLoad(man.gameDataManager.GetSavedScene());
+        LoadSceneAdditive(man.gameDataManager.GetSavedScene(), true, true, GetActiveSceneIndex());
     }
 
     public void FadeScreenToColor(Color c, bool disableFaderOnFinish, bool holdFader = false)

@@ -102,10 +102,15 @@ public class SceneFlowTests
         Assert.True(gdm.SeenCutscene(1, false));
         Assert.False(Played);
 
+        // Continue from the menu: only the saved level stays, with its saved state, and is saved
         Go(S.MainMenu, S.Level02ShapesOfAMemory);
+        File.Delete(Path.Combine(Application.persistentDataPath, "gamedata.dat"));
         lm.LoadLastLevel();
         Done();
-        Assert.Equal("Level02ShapesOfAMemory", SceneManager.GetActiveScene().name);
+        AssertIn(S.Level02ShapesOfAMemory, new Color(1, 1, 1, 0));
+        Assert.True(gdm.SeenCutscene(1, false) && Saved);
+        Assert.False(RuntimeManager.HasBankLoaded("MainMenu"));
+        Assert.True(man.inputManager.rewiredInput.controllers.maps.IsEnabled("Gameplay"));
     }
 
     [Fact]
@@ -218,7 +223,9 @@ public class SceneFlowTests
 
         lm.LoadLevelFunction(2);
         Done();
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        AssertIn(S.MainMenu, new Color(1, 1, 1, 0));
+        Assert.True(lm.WeAreInMainMenu());
+        Assert.False(RuntimeManager.HasBankLoaded("LevelXEnding"));
 
         lm.QuitGame();
         Assert.True(Engine.QuitRequested);
