@@ -69,8 +69,8 @@ public class WaterFoam : MonoBehaviour
     {
         for (int i = 0; i < foams.Count; i++)
         {
-            // Matched by name, so objects that share a name match each other.
-            if (colliders[i].name == other.name)
+            // Matched by the object itself, as objects made from one prefab share a name.
+            if (colliders[i] == other.transform.gameObject)
             {
                 colliders.RemoveAt(i);
                 Destroy(foams[i]);

@@ -158,6 +158,13 @@ public class HelperTests
         Assert.Equal(3, mesh.vertices.Select(v => v.y).Distinct().Count());
         Assert.True(foam.position == new Vector3(119, 1.5f, 2));
 
+        // A second object of the same name leaves: its own foam goes, the first stays with its boat
+        BoxCollider twin = new GameObject("Boat").AddComponent<BoxCollider>();
+        go.SendMessage("OnTriggerEnter", twin);
+        go.SendMessage("OnTriggerExit", twin);
+        Engine.Frame();
+        Assert.True(water.foams.Single().transform == foam && foam.position == new Vector3(119, 1.5f, 2));
+
         go.SendMessage("OnTriggerExit", boat.GetComponent<BoxCollider>());
         Engine.Frame();
         Assert.True(water.foams.Count == 0 && foam == null);
