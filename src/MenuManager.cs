@@ -40,14 +40,17 @@ public class MenuManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaving the options saves them.
+    /// Leaving the options saves and applies them.
     /// </summary>
     public void ShowOptions(bool show)
     {
         optionsPanel.SetActive(show);
 
         if (!show)
+        {
             man.platformManager.SaveOptions();
+            man.optionsManager.ApplyOptions();
+        }
     }
 
     public void PlayCancelSound()

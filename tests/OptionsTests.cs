@@ -107,9 +107,19 @@ public class OptionsTests
         Assert.Equal("0", Options["MasterVolume"]);
         Assert.Equal(0f, Bus("bus:/"));
 
+        // A move changes a value without applying it; leaving the options applies it
+        UpdateOptionValue sprites = Row<GameOption, UpdateOptionValue>("InterfaceSprites", "Xbox", "PS4", "Switch");
+        int changed = 0;
+        man.optionsManager.ChangedInterfaceSpritesOption += () => changed++;
+        Select(sprites);
+        ((IMoveHandler)sprites).OnMove(Move(MoveDirection.Right));
+        Assert.Equal("PS4", Options["InterfaceSprites"]);
+        Assert.Equal(0, changed);
+
         ((ICancelHandler)master).OnCancel(Data);
         Assert.Contains("event:/UI/Cancel", RuntimeManager.PlayedEvents);
         Assert.False(man.menuManager.optionsPanel.activeSelf);
+        Assert.Equal(1, changed);
         Assert.Empty(Engine.Exceptions);
     }
 
