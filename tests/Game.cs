@@ -10,17 +10,24 @@ using Xunit;
 
 /// <summary>
 /// Boots the program as the example does, each time as a fresh process would: every static
-/// reset, a save folder of its own, and the Galaxy user given.
+/// reset, a save folder of its own, and the Galaxy user given. Each save folder is removed at
+/// the next reset, the last one when the run ends.
 /// </summary>
 public static class Game
 {
+    static string folder;
+
     public static void Reset(string galaxyUserId = null)
     {
         Engine.Reset();
         ResetStatics(typeof(Engine).Assembly);
         ResetStatics(typeof(GlobalManagers).Assembly);
         Environment.SetEnvironmentVariable("GALAXY_USER_ID", galaxyUserId);
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        if (folder != null)
+            Directory.Delete(folder, true);
+        else
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => Directory.Delete(folder, true);
+        folder = Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 
         string[] sceneNames = new string[(int)LevelsManager.SceneNames.LevelXCredits + 1];
         for (int i = 0; i < sceneNames.Length; i++)

@@ -55,15 +55,15 @@ public class OptionsTests
     {
         Game.Reset();
         Game.Boot();
-        string folder = Application.persistentDataPath;
-        string file = Path.Combine(folder, "options.txt");
         Options["MasterVolume"] = "0.5";
         man.menuManager.ShowOptions(false);
         Game.Frames(2);
-        Assert.Contains("MasterVolume,0.5;", File.ReadAllText(file));
+        string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "options.txt"));
+        Assert.Contains("MasterVolume,0.5;", saved);
 
         Game.Reset();
-        Application.persistentDataPath = folder;
+        string file = Path.Combine(Application.persistentDataPath, "options.txt");
+        File.WriteAllText(file, saved);
         Game.Boot();
         Game.Until(() => man.optionsManager.FileWasLoaded);
         Assert.Equal("0.5", Options["MasterVolume"]);

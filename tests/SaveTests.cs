@@ -158,7 +158,7 @@ public class SaveTests
         Assert.True(PCGameDataEngine.TheresGamedataSaveFile());
         File.WriteAllText(Main, "");
         File.WriteAllText(Temp, "");
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Dir, "elsewhere")).FullName);
         try
         {
             File.WriteAllText("gamedata.tmp", "");
