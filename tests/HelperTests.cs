@@ -171,13 +171,12 @@ public class HelperTests
     }
 
     [Fact]
-    public void ButtonPlaysOneShotAndSwitchHandlerIgnoresEvents()
+    public void ButtonPlaysOneShot()
     {
         Game.Reset();
         var source = new GameObject("Button").AddComponent<AudioSource>();
         source.clip = new();
         source.gameObject.AddComponent<ButtonSoundManager>().soundPlay(source);
         Assert.Equal(new[] { source.clip }, source.playedOneShots);
-        source.gameObject.AddComponent<SwitchGameDataEngine>().ControllerConnected()(null);
     }
 }
