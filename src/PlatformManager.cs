@@ -58,7 +58,10 @@ public class PlatformManager : MonoBehaviour
         if (controllerType != lastControllerType)
         {
             lastControllerType = controllerType;
-            OnControllerTypeChanged?.Invoke();
+            if (OnControllerTypeChanged != null)
+            {
+                OnControllerTypeChanged();
+            }
         }
     }
 
