@@ -28,7 +28,7 @@ public class ControllerTests
 
         // In play, a joystick plugged in picks the gameplay controls; unplugged, it pauses
         man.inputManager.SetMenuControlsOnly();
-        Joystick pad = ReInput.ConnectJoystick("Pad");
+        Joystick pad = ReInput.ConnectJoystick();
         Game.Frames(1);
         Assert.Same(pad, man.platformManager.platformControl.GetController());
         Assert.Equal(ControllerType.Joystick, man.platformManager.GetControllerType());
@@ -49,7 +49,7 @@ public class ControllerTests
 
         // Paused, a joystick plugged in picks the menu controls and one unplugged pauses no more
         man.inputManager.SetGameplayControlsOnly();
-        pad = ReInput.ConnectJoystick("Pad");
+        pad = ReInput.ConnectJoystick();
         Assert.True(Maps.IsEnabled("Menu"));
         man.inputManager.SetGameplayControlsOnly();
         ReInput.DisconnectJoystick(pad);
@@ -63,7 +63,7 @@ public class ControllerTests
             man.levelsManager.UnloadActiveSceneAndLoadScene(scene);
             Game.Until(() => man.levelsManager.GetActiveSceneIndex() == scene && !man.levelsManager.fader.gameObject.activeSelf);
             man.inputManager.SetGameplayControlsOnly();
-            pad = ReInput.ConnectJoystick("Pad");
+            pad = ReInput.ConnectJoystick();
             Assert.True(Maps.IsEnabled("Menu") && !Maps.IsEnabled("Gameplay"));
             ReInput.DisconnectJoystick(pad);
             Assert.False(man.menuManager.IsInPause);
@@ -102,7 +102,7 @@ public class ControllerTests
         GameObject image = tip.buttonImage.gameObject, text = tip.keyText.gameObject;
         Assert.True(text.activeSelf && !image.activeSelf);
 
-        Joystick pad = ReInput.ConnectJoystick("Pad");
+        Joystick pad = ReInput.ConnectJoystick();
         Assert.True(image.activeSelf && !text.activeSelf);
         Assert.Equal("ButtonSprites/Xbox/5", tip.buttonImage.sprite.name);
         Game.Frames(1);
@@ -126,7 +126,7 @@ public class ControllerTests
 
         Object.Destroy(tip);
         Game.Frames(1);
-        ReInput.ConnectJoystick("Pad");
+        ReInput.ConnectJoystick();
         KeyBindingOption.StopListening();
         Game.Frames(1);
         Assert.True(text.activeSelf && !image.activeSelf);

@@ -10,8 +10,7 @@ namespace CjLib
         public enum Style
         {
             Wireframe,
-            SmoothShaded,
-            FlatShaded
+            SmoothShaded
         }
 
         public struct Draw

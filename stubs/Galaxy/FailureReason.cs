@@ -3,7 +3,6 @@ namespace Galaxy.Api
 {
     public enum FailureReason
     {
-        FAILURE_REASON_UNDEFINED,
-        FAILURE_REASON_CONNECTION_FAILURE
+        FAILURE_REASON_UNDEFINED
     }
 }

@@ -3,8 +3,8 @@ namespace Rewired
 {
     public class Joystick : Controller
     {
-        internal Joystick(string name)
-            : base(ControllerType.Joystick, name)
+        internal Joystick()
+            : base(ControllerType.Joystick)
         {
         }
     }

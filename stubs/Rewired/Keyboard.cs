@@ -7,7 +7,7 @@ namespace Rewired
         private string pendingKey;
 
         internal Keyboard()
-            : base(ControllerType.Keyboard, "Keyboard")
+            : base(ControllerType.Keyboard)
         {
         }
 

@@ -69,9 +69,6 @@ namespace Rewired
 
         public bool isPlaying { get; set; }
 
-        // Stand-in only: how many times StopVibration was called.
-        public int vibrationStops;
-
         internal Player()
         {
             controllers = new ControllerHelper();
@@ -80,7 +77,6 @@ namespace Rewired
 
         public void StopVibration()
         {
-            vibrationStops++;
         }
     }
 }

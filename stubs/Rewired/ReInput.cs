@@ -64,9 +64,9 @@ namespace Rewired
         }
 
         // Stand-in only: plugs in a joystick, makes it player 0's last active controller and raises ControllerConnectedEvent.
-        public static Joystick ConnectJoystick(string name)
+        public static Joystick ConnectJoystick()
         {
-            Joystick joystick = new Joystick(name);
+            Joystick joystick = new Joystick();
             joysticks.Add(joystick);
             players.GetPlayer(0).controllers.lastActive = joystick;
 

@@ -1,6 +1,5 @@
 // Stand-in for the engine's Vector2 and Vector3 (UnityEngine); no engine here.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -150,11 +149,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
         }
     }
 }
