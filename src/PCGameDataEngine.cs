@@ -68,10 +68,9 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
     private void Start()
     {
         isReady = true;
-        // Game data is reset when it is empty or has fewer level states than the current level
-        // index.
+        // Game data is reset when it is empty or has no level state at the current level index.
         if (man.gameDataManager.gameData.levelGameStates.Count == 0 ||
-            man.gameDataManager.gameData.levelGameStates.Count < man.levelsManager.GetCurrentLevel())
+            man.gameDataManager.gameData.levelGameStates.Count <= man.levelsManager.GetCurrentLevel())
         {
             man.gameDataManager.InitializeGameData();
         }
@@ -182,25 +181,46 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
             {
                 if (man.gameDataManager.saveAsJson)
                 {
-                    // The main file is read when it exists, else the backup.
-                    man.gameDataManager.gameData = File.Exists(filenameWithExtension) ? JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension)) : null;
-                    if (man.gameDataManager.gameData == null)
+                    // The main file is read when it exists and parses, else the backup; the game
+                    // data is replaced only by a file that was read.
+                    GameData loaded = null;
+                    try
                     {
-                        man.gameDataManager.gameData = JsonUtility.FromJson<GameData>(File.ReadAllText(backupFilename));
+                        loaded = File.Exists(filenameWithExtension) ? JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension)) : null;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    if (loaded == null)
+                    {
+                        try
+                        {
+                            loaded = JsonUtility.FromJson<GameData>(File.ReadAllText(backupFilename));
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
+                    if (loaded != null)
+                    {
+                        man.gameDataManager.gameData = loaded;
                     }
                 }
                 else
                 {
                     // The main file is tried first, then the backup; successfulFileLoad is set by
-                    // either.
-                    if (LoadBinaryGamedata(filenameWithExtension, out man.gameDataManager.gameData))
+                    // either, and the game data is replaced only by a file that was read.
+                    GameData loaded;
+                    if (LoadBinaryGamedata(filenameWithExtension, out loaded))
                     {
+                        man.gameDataManager.gameData = loaded;
                         successfulFileLoad = true;
                     }
                     else
                     {
-                        if (LoadBinaryGamedata(backupFilename, out man.gameDataManager.gameData))
+                        if (LoadBinaryGamedata(backupFilename, out loaded))
                         {
+                            man.gameDataManager.gameData = loaded;
                             successfulFileLoad = true;
                         }
                     }
@@ -502,9 +522,9 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         {
             OptionsManager.optionsDictionary.FromString(File.ReadAllText(Path.Combine(basePath, optionsFilename)));
             man.optionsManager.FileWasLoaded = true;
+            success = true;
         }
         man.platformManager.DoPostLoadOptions();
-        // Always returns false, even when the options file was read.
         return success;
     }
 

@@ -110,6 +110,11 @@ public class SaveTests
         File.WriteAllBytes(Backup, Bytes(d, false, false));
         File.WriteAllBytes(Main, Bytes(d, false, false)[..40]);
         Assert.True(d.CompareGamedata(Load()));
+        // Both damaged: the game data in play stays
+        File.WriteAllBytes(Backup, Bytes(d, false, false)[..40]);
+        GameData kept = man.gameDataManager.gameData;
+        Engine.Load(true);
+        Assert.Same(kept, man.gameDataManager.gameData);
     }
 
     [Fact]
@@ -144,6 +149,13 @@ public class SaveTests
         Assert.True(second.CompareGamedata(Load()));
         File.Delete(Main);
         Assert.True(first.CompareGamedata(Load()));
+        File.WriteAllText(Main, "{\"currentScene\":");
+        Assert.True(first.CompareGamedata(Load()));
+        // Both damaged: the game data in play stays
+        File.WriteAllText(Backup, "{");
+        GameData kept = man.gameDataManager.gameData;
+        Engine.Load(true);
+        Assert.Same(kept, man.gameDataManager.gameData);
     }
 
     [Fact]

@@ -161,8 +161,12 @@ public class SceneFlowTests
     {
         Game.Reset();
         Level(S.Level02ShapesOfAMemory);
-        Game.Boot(0, (int)S.Level02ShapesOfAMemory);
+        // Game data with no state at the level's index is made anew at the start
+        Engine.LoadFirstScenes(0, (int)S.Level02ShapesOfAMemory);
+        data.levelGameStates.RemoveRange(5, 19);
+        Done();
 
+        Assert.True(data.levelGameStates[5].initialized);
         Assert.True(lm.StartedLevelFromEditor);
         Assert.Same(setup.cam, man.cameraManager.cam);
         Assert.Same(setup.spawnPoint, man.spawnManager.spawnPoint);
