@@ -248,12 +248,12 @@ public class GogGalaxyManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ignored when signed out; the achievement is named by its enum member name, so member names
-    /// must match the platform's achievement keys.
+    /// Ignored when the SDK is not initialized or signed out; the achievement is named by its enum
+    /// member name, so member names must match the platform's achievement keys.
     /// </summary>
     public static void SetAchievement(PlatformManager.EtherbornAchievement achievement)
     {
-        if (GalaxyInstance.User().SignedIn())
+        if (UserSignedIn())
         {
             GalaxyInstance.Stats().SetAchievement(Enum.GetName(typeof(PlatformManager.EtherbornAchievement), achievement));
             GalaxyInstance.Stats().StoreStatsAndAchievements(setter);

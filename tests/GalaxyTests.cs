@@ -100,5 +100,7 @@ public class GalaxyTests
         Object.Destroy(first);
         Game.Frames(1);
         Assert.False(GalaxyInstance.IsInitialized);
+        // With the SDK down, an achievement is ignored
+        GogGalaxyManager.SetAchievement(Ach.ACH_LEVEL_01);
     }
 }

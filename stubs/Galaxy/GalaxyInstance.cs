@@ -1,5 +1,5 @@
 // Stand-in for the GOG Galaxy SDK entry point (GOG Galaxy SDK): no service is reached; the signed-in user comes
-// from the GALAXY_USER_ID environment variable, read at Init.
+// from the GALAXY_USER_ID environment variable, read at Init; User and Stats throw before Init.
 using System;
 using System.Collections.Generic;
 
@@ -61,12 +61,23 @@ namespace Galaxy.Api
 
         public static IUser User()
         {
+            ThrowIfNotInitialized();
             return new IUser();
         }
 
         public static IStats Stats()
         {
+            ThrowIfNotInitialized();
             return new IStats();
+        }
+
+        // The interfaces are there only between Init and Shutdown.
+        private static void ThrowIfNotInitialized()
+        {
+            if (!initialized)
+            {
+                throw new Error("Galaxy SDK is not initialized");
+            }
         }
 
         // Delivers, in order, only the answers queued before this call; answers queued meanwhile wait for the next one.
