@@ -38,16 +38,13 @@ public class AudioManager : MonoBehaviour
     public bool LerpingMaster { get { return lerpingMaster; } }
 
     float masterLerpSpeed;
-    /// <summary>
-    /// Static, so master fade progress is shared by every AudioManager instance.
-    /// </summary>
-    static float initialVolume = 0, t = 0;
+    float initialVolume = 0, t = 0;
 
     /// <summary>
     /// Master fades in two stages: step 0 captures the start value, step 1 advances it. This puts
     /// the start a frame after ChangeMasterVolume.
     /// </summary>
-    static byte masterLerpStep = 0;
+    byte masterLerpStep = 0;
 
     float musicLerpSpeed;
 
@@ -246,12 +243,13 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// The speed argument is ignored; master uses masterLerpSpeed, which falls back to lerpSpeed
-    /// once it is unset.
+    /// once it is unset. A new target starts the fade again from the current volume.
     /// </summary>
     public void ChangeMasterVolume(float newVolume, float speed = 1)
     {
         masterVolume = newVolume;
         lerpingMaster = true;
+        masterLerpStep = 0;
     }
 
     public void ChangeMusicVolume(float newVolume, float speed = 1)

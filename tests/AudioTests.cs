@@ -42,6 +42,21 @@ public class AudioTests
     }
 
     [Fact]
+    public void AManagerMadeAfterOneDestroyedMidFadeFinishesItsOwnFade()
+    {
+        AudioManager audio = Boot();
+        audio.ChangeMasterVolume(0f);
+        Game.Frames(10);
+        Object.Destroy(audio);
+        Game.Frames(1);
+
+        AudioManager next = man.audioManager = audio.gameObject.AddComponent<AudioManager>();
+        next.ChangeMasterVolume(0.5f);
+        Game.Until(() => !next.LerpingMaster, 120);
+        Assert.Equal(0.5f, Vol("bus:/"));
+    }
+
+    [Fact]
     public void ThePauseMenuDucksGameplayToAFifthOfTheSavedVolumesAndBack()
     {
         AudioManager audio = Boot();
