@@ -67,7 +67,8 @@ public class WaterFoam : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        for (int i = 0; i < foams.Count; i++)
+        // Backwards, so a removal does not move the next match past the index.
+        for (int i = foams.Count - 1; i >= 0; i--)
         {
             // Matched by the object itself, as objects made from one prefab share a name.
             if (colliders[i] == other.transform.gameObject)
@@ -81,8 +82,17 @@ public class WaterFoam : MonoBehaviour
 
     void Update()
     {
-        for (int i = 0; i < foams.Count; i++)
+        for (int i = foams.Count - 1; i >= 0; i--)
         {
+            // An object destroyed in the trigger sends no exit, so its foam is removed here.
+            if (colliders[i] == null)
+            {
+                colliders.RemoveAt(i);
+                Destroy(foams[i]);
+                foams.RemoveAt(i);
+                continue;
+            }
+
             // Height stays fixed at the water plus yOffset; x and z follow the object every frame.
             foams[i].transform.position = new Vector3(
                 colliders[i].transform.position.x,

@@ -158,11 +158,15 @@ public class HelperTests
         Assert.Equal(3, mesh.vertices.Select(v => v.y).Distinct().Count());
         Assert.True(foam.position == new Vector3(119, 1.5f, 2));
 
-        // A second object of the same name leaves: its own foam goes, the first stays with its boat
+        // A second object of the same name, in by two colliders, leaves: its own foams go, the
+        // first stays with its boat; one destroyed in the water loses its foam too
         BoxCollider twin = new GameObject("Boat").AddComponent<BoxCollider>();
         go.SendMessage("OnTriggerEnter", twin);
+        go.SendMessage("OnTriggerEnter", twin.gameObject.AddComponent<SphereCollider>());
         go.SendMessage("OnTriggerExit", twin);
-        Engine.Frame();
+        go.SendMessage("OnTriggerEnter", new GameObject("Sunk").AddComponent<BoxCollider>());
+        UnityEngine.Object.Destroy(water.colliders[1]);
+        Game.Frames(2);
         Assert.True(water.foams.Single().transform == foam && foam.position == new Vector3(119, 1.5f, 2));
 
         go.SendMessage("OnTriggerExit", boat.GetComponent<BoxCollider>());
