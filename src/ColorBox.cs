@@ -24,7 +24,8 @@ public class ColorBox : MonoBehaviour
             if (sameAsBoxCollider)
             {
                 center = GetComponent<BoxCollider>().center;
-                size = GetComponent<BoxCollider>().size;
+                // The collider's size is local; the box is drawn at world size.
+                size = Vector3.Scale(GetComponent<BoxCollider>().size, transform.lossyScale);
             }
 
             GizmosUtil.DrawBox(

@@ -505,13 +505,11 @@ public partial class LevelsManager : MonoBehaviour
                 }
 
             }
-            else
+
+            if (activeSceneIndex.Equals((int)SceneNames.MainMenu))
             {
-                if (activeSceneIndex.Equals((int)SceneNames.MainMenu))
-                {
-                    man.menuManager.HidePausePanel();
-                    man.cutsceneManager.InstantSetPanels(false);
-                }
+                man.menuManager.HidePausePanel();
+                man.cutsceneManager.InstantSetPanels(false);
             }
 
             if (man.levelsManager.IsInPlayableScene() && man.gameDataManager.doNotSave && 

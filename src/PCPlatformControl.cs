@@ -14,6 +14,12 @@ public class PCPlatformControl : MonoBehaviour, IPlatformControl
         ReInput.ControllerDisconnectedEvent += OnControllerDisconnected;
     }
 
+    private void OnDestroy()
+    {
+        ReInput.ControllerConnectedEvent -= OnControllerConnected;
+        ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+    }
+
     private void OnControllerDisconnected(ControllerStatusChangedEventArgs obj)
     {
         // Losing a controller during play opens the pause menu unless already paused.
