@@ -98,7 +98,7 @@ public partial class LevelsManager : MonoBehaviour
         int sceneNumber = SceneManager.GetActiveScene().buildIndex;
 
         // Check if the started scene was the init one
-        if (GetActiveSceneIndex() == 0 || GetActiveSceneIndex() == -1)
+        if (GetActiveSceneIndex() == (int)SceneNames.GlobalScene || GetActiveSceneIndex() == (int)SceneNames.None)
         {
             // Load the splash screen scene
             loadLevelParams.AskForSceneLoad((int)SceneNames.SplashScreen);
@@ -417,7 +417,7 @@ public partial class LevelsManager : MonoBehaviour
 
         Time.timeScale = 1;
 
-        if (!scene.buildIndex.Equals(0))
+        if (!scene.buildIndex.Equals((int)SceneNames.GlobalScene))
             SceneManager.SetActiveScene(scene);
 
         var activeSceneIndex = GetActiveSceneIndex();
@@ -470,7 +470,7 @@ public partial class LevelsManager : MonoBehaviour
 
             bool hasSaved = false;
 
-            if (!activeSceneIndex.Equals(0))
+            if (!activeSceneIndex.Equals((int)SceneNames.GlobalScene))
             {
                 if (man.currentSceneSetup != null)
                 {

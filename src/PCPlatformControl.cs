@@ -33,7 +33,7 @@ public class PCPlatformControl : MonoBehaviour, IPlatformControl
     {
         if (man.menuManager.IsInPause || 
             man.levelsManager.WeAreInOrBeforeMainMenu() || 
-            man.levelsManager.GetActiveSceneIndex().Equals(11))
+            man.levelsManager.GetActiveSceneIndex().Equals((int)LevelsManager.SceneNames.LevelXCredits))
         {
             man.inputManager.SetMenuControlsOnly();
         }
