@@ -14,12 +14,12 @@ public class GogGalaxyManager : MonoBehaviour {
 
     const string clientSecret = "YOUR_GOG_CLIENT_SECRET";
 
-    internal static EtherbornIAuthListener logger;
+    internal static EtherbornIAuthListener authListener;
 
     private static GogGalaxyManager singleton;
     private bool isInitialized = false;
 
-    static EtherbornAchievemenStore setter = new EtherbornAchievemenStore();
+    static EtherbornAchievemenStore storeListener = new EtherbornAchievemenStore();
 
     private bool achievementsRetrieved = false;
     private bool connectToGOG = true;
@@ -111,14 +111,14 @@ public class GogGalaxyManager : MonoBehaviour {
         if (!isInitialized)
             return;
 
-        // Sign-in is attempted only before the main menu, and logger being non-null stops a second
-        // sign-in request while the first is pending.
+        // Sign-in is attempted only before the main menu, and authListener being non-null stops a
+        // second sign-in request while the first is pending.
         if (man.levelsManager.WeAreBeforeMainMenu())
         {
-            if (!GalaxyInstance.User().SignedIn() && logger == null)
+            if (!GalaxyInstance.User().SignedIn() && authListener == null)
             {
-                logger = new EtherbornIAuthListener();
-                GalaxyInstance.User().SignInGalaxy(false, logger);
+                authListener = new EtherbornIAuthListener();
+                GalaxyInstance.User().SignInGalaxy(false, authListener);
             }
         }
         else
@@ -179,13 +179,13 @@ public class GogGalaxyManager : MonoBehaviour {
         {
             Debug.Log("Signed In: " + GalaxyInstance.User().GetGalaxyID().GetRealID().ToString() + ". Retrieving achievement data.");
             
-            EtherbornAchievementsRetrieveListeners achievmentRetriever = new EtherbornAchievementsRetrieveListeners();
+            EtherbornAchievementsRetrieveListeners achievementRetriever = new EtherbornAchievementsRetrieveListeners();
 
             Debug.Log("Load gamedata");
             // Data is loaded before achievements are requested, so the per-user save folder is
             // used as soon as sign-in succeeds.
             LoadGameAndOptionsGOG();
-            GalaxyInstance.Stats().RequestUserStatsAndAchievements(GalaxyInstance.User().GetGalaxyID(), achievmentRetriever);
+            GalaxyInstance.Stats().RequestUserStatsAndAchievements(GalaxyInstance.User().GetGalaxyID(), achievementRetriever);
 
         }
     }
@@ -203,9 +203,9 @@ public class GogGalaxyManager : MonoBehaviour {
         public override void OnUserStatsAndAchievementsRetrieveSuccess(GalaxyID userID)
         {
             Debug.Log("Achievements for user: " + userID.GetRealID().ToString() + " retrieved");
-            // Assumes logger was set by the sign-in in Update; it is null if achievements are
+            // Assumes authListener was set by the sign-in in Update; it is null if achievements are
             // requested another way.
-            logger.signingIn = false;
+            authListener.signingIn = false;
             SetAchievementsRetrieved(true);
             CheckLastAchievement();
         }
@@ -256,7 +256,7 @@ public class GogGalaxyManager : MonoBehaviour {
         if (UserSignedIn())
         {
             GalaxyInstance.Stats().SetAchievement(Enum.GetName(typeof(PlatformManager.EtherbornAchievement), achievement));
-            GalaxyInstance.Stats().StoreStatsAndAchievements(setter);
+            GalaxyInstance.Stats().StoreStatsAndAchievements(storeListener);
         }
     }
 

@@ -101,7 +101,7 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
             }
             else if (step == 3)
             {
-                SavingForthStep();
+                SavingFourthStep();
             }
             else
             {
@@ -456,7 +456,7 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         step++;
     }
 
-    private void SavingForthStep()
+    private void SavingFourthStep()
     {
         // Rotation order: remove the old backup, move the current file to backup, then move the
         // temp file into place, so a good copy exists at each point.

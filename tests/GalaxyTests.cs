@@ -36,7 +36,7 @@ public class GalaxyTests
 
         Assert.True(GogGalaxyManager.UserSignedIn());
         Assert.Equal(3, man.gameDataManager.gameData.currentScene);
-        Assert.False(GogGalaxyManager.logger.signingIn);
+        Assert.False(GogGalaxyManager.authListener.signingIn);
 
         man.gameDataManager.Save(false);
         Game.Until(() => File.Exists(Path.Combine(userFolder, "gamedata_backup.dat")));
@@ -50,7 +50,7 @@ public class GalaxyTests
         PlaceSave(Application.persistentDataPath, 4);
         Game.Boot();
 
-        GogGalaxyManager.EtherbornIAuthListener firstSignIn = GogGalaxyManager.logger;
+        GogGalaxyManager.EtherbornIAuthListener firstSignIn = GogGalaxyManager.authListener;
         Assert.False(GogGalaxyManager.UserSignedIn());
         Assert.Equal(4, man.gameDataManager.gameData.currentScene);
         Assert.False(man.optionsManager.FileWasLoaded);
@@ -64,7 +64,7 @@ public class GalaxyTests
         man.optionsManager.FileWasLoaded = false;
         Game.Frames(5);
         Assert.False(man.optionsManager.FileWasLoaded);
-        Assert.Same(firstSignIn, GogGalaxyManager.logger);
+        Assert.Same(firstSignIn, GogGalaxyManager.authListener);
     }
 
     [Fact]
