@@ -584,9 +584,7 @@ public class AudioManager : MonoBehaviour
     {
         // Inverse of LinearToDecibel: -6 dB gives about 0.5, and -144 gives a value that is
         // effectively zero.
-        float linear = Mathf.Pow(10.0f, dB / 20.0f);
-
-        return linear;
+        return Mathf.Pow(10.0f, dB / 20.0f);
     }
 
     public float GetMasterVolumeFinal()

@@ -491,8 +491,6 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         {
             if (man.gameDataManager.saveAsJson)
             {
-                // Overwritten on the next line by the parsed JSON.
-                loadedGamedata = output;
                 string jsonInput = File.ReadAllText(fileToCheckWithPath);
                 loadedGamedata = JsonUtility.FromJson<GameData>(jsonInput);
                 dataCheckSuccessful = gamedataToCheck.CompareGamedata(loadedGamedata);

@@ -52,7 +52,7 @@ public class WaterFoam : MonoBehaviour
                 transform.position.y + yOffset,
                 colliders[colliders.Count - 1].transform.position.z);
 
-            f = (GameObject)Instantiate(foam, offsetPos, Quaternion.identity);
+            f = Instantiate(foam, offsetPos, Quaternion.identity);
 
             f.name = "Foam_" + other.name;
 

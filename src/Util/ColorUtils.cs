@@ -18,8 +18,7 @@ namespace Util
             if (noAlpha) { }
             if (noColor) { }
             // Color.Lerp clamps t to 0..1, so t outside that range returns a or b.
-            Color col = Color.Lerp(a, b, t);
-            return col;
+            return Color.Lerp(a, b, t);
         }
     }
 }
