@@ -92,31 +92,31 @@ public class SerializableOptionData
     {
         string[] rawData = data.Split('\\');
 
-        string[] rawData1 = rawData[0].Split(';');
+        string[] entries = rawData[0].Split(';');
 
         // Keys absent from data keep whatever the reinitialised dictionary holds.
         man.optionsManager.InitializeOptionsDictionary(false);
 
         if (rawData.Length > 0)
         {
-            for (int i = 0; i < rawData1.Length; i++)
+            for (int i = 0; i < entries.Length; i++)
             {
-                if (!rawData1[i].Equals(string.Empty))
+                if (!entries[i].Equals(string.Empty))
                 {
-                    string[] temp = rawData1[i].Split(',');
-                    if (temp.Length == 2)
+                    string[] keyValue = entries[i].Split(',');
+                    if (keyValue.Length == 2)
                     {
 
                         // A "RewiredXML" key ends the first section; any later entries in it are
                         // ignored.
-                        if (temp[0].TrimStart('[') == "RewiredXML")
+                        if (keyValue[0].TrimStart('[') == "RewiredXML")
                         {
                             break;
                         }
                         else
                         {
                             // A leading '[' on keys and leading spaces on values are stripped.
-                            OptionsManager.optionsDictionary.serializableDictionary[temp[0].TrimStart('[')] = temp[1].TrimStart(' ');
+                            OptionsManager.optionsDictionary.serializableDictionary[keyValue[0].TrimStart('[')] = keyValue[1].TrimStart(' ');
                         }
                     }
                 }
@@ -125,15 +125,15 @@ public class SerializableOptionData
 
         if ((rawData.Length > 1) && (!string.IsNullOrEmpty(rawData[1])))
         {
-            rawData1 = rawData[1].Split(';');
-            for (int i = 0; i < rawData1.Length; i++)
+            entries = rawData[1].Split(';');
+            for (int i = 0; i < entries.Length; i++)
             {
-                if (!rawData1[i].Equals(string.Empty))
+                if (!entries[i].Equals(string.Empty))
                 {
-                    string[] temp = rawData1[i].Split(',');
-                    if (temp.Length == 2)
+                    string[] keyValue = entries[i].Split(',');
+                    if (keyValue.Length == 2)
                     {
-                        OptionsManager.optionsDictionary.serializableRewiredXML[temp[0].TrimStart('[')] = temp[1].TrimStart(' ');
+                        OptionsManager.optionsDictionary.serializableRewiredXML[keyValue[0].TrimStart('[')] = keyValue[1].TrimStart(' ');
                     }
                 }
             }

@@ -34,16 +34,16 @@ namespace Util
             {
                 for (int i = 0; i < a.colorKeys.Length; i++)
                 {
-                    float anum = a.colorKeys[i].time;
+                    float keyTime = a.colorKeys[i].time;
                     // Exact float comparison, so times that differ only by rounding are both kept.
-                    if (!keysFound.Contains(anum))
-                        keysFound.Add(anum);
+                    if (!keysFound.Contains(keyTime))
+                        keysFound.Add(keyTime);
                 }
                 for (int i = 0; i < b.colorKeys.Length; i++)
                 {
-                    float anum = b.colorKeys[i].time;
-                    if (!keysFound.Contains(anum))
-                        keysFound.Add(anum);
+                    float keyTime = b.colorKeys[i].time;
+                    if (!keysFound.Contains(keyTime))
+                        keysFound.Add(keyTime);
                 }
             }
 
@@ -51,15 +51,15 @@ namespace Util
             {
                 for (int i = 0; i < a.alphaKeys.Length; i++)
                 {
-                    float anum = a.alphaKeys[i].time;
-                    if (!keysFound.Contains(anum))
-                        keysFound.Add(anum);
+                    float keyTime = a.alphaKeys[i].time;
+                    if (!keysFound.Contains(keyTime))
+                        keysFound.Add(keyTime);
                 }
                 for (int i = 0; i < b.alphaKeys.Length; i++)
                 {
-                    float anum = b.alphaKeys[i].time;
-                    if (!keysFound.Contains(anum))
-                        keysFound.Add(anum);
+                    float keyTime = b.alphaKeys[i].time;
+                    if (!keysFound.Contains(keyTime))
+                        keysFound.Add(keyTime);
                 }
             }
 
