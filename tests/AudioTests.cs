@@ -12,12 +12,6 @@ public class AudioTests
         return man.audioManager;
     }
 
-    static float Vol(string bus)
-    {
-        RuntimeManager.GetBus(bus).getVolume(out float v);
-        return v;
-    }
-
     static void Saved(string key, string value)
     {
         OptionsManager.optionsDictionary.serializableDictionary[key] = value;
@@ -32,11 +26,11 @@ public class AudioTests
         Assert.True(audio.LerpingMaster);
         Assert.True(audio.ManagerIsLerping());
         Game.Frames(2);
-        Assert.Equal(1f, Vol("bus:/"));
+        Assert.Equal(1f, Game.BusVolume("bus:/"));
         Game.Frames(55);
-        Assert.InRange(Vol("bus:/"), 0.01f, 0.99f);
+        Assert.InRange(Game.BusVolume("bus:/"), 0.01f, 0.99f);
         Game.Frames(10);
-        Assert.Equal(0f, Vol("bus:/"));
+        Assert.Equal(0f, Game.BusVolume("bus:/"));
         Assert.False(audio.LerpingMaster);
         Assert.False(audio.ManagerIsLerping());
     }
@@ -53,7 +47,7 @@ public class AudioTests
         AudioManager next = man.audioManager = audio.gameObject.AddComponent<AudioManager>();
         next.ChangeMasterVolume(0.5f);
         Game.Until(() => !next.LerpingMaster, 120);
-        Assert.Equal(0.5f, Vol("bus:/"));
+        Assert.Equal(0.5f, Game.BusVolume("bus:/"));
     }
 
     [Fact]
@@ -65,14 +59,14 @@ public class AudioTests
 
         man.menuManager.PauseMenu(true);
         Game.Frames(70);
-        Assert.Equal(0.1f, Vol("bus:/Music"), 4);
+        Assert.Equal(0.1f, Game.BusVolume("bus:/Music"), 4);
         foreach (string bus in new[] { "bus:/SFX/Character", "bus:/SFX/Environment", "bus:/SFX/Global" })
-            Assert.Equal(0.16f, Vol(bus), 4);
+            Assert.Equal(0.16f, Game.BusVolume(bus), 4);
 
         man.menuManager.PauseMenu(false);
         Game.Frames(70);
-        Assert.Equal(0.5f, Vol("bus:/Music"), 4);
-        Assert.Equal(0.8f, Vol("bus:/SFX/Global"), 4);
+        Assert.Equal(0.5f, Game.BusVolume("bus:/Music"), 4);
+        Assert.Equal(0.8f, Game.BusVolume("bus:/SFX/Global"), 4);
     }
 
     [Fact]
@@ -82,15 +76,15 @@ public class AudioTests
 
         audio.ChangeCaveReverbValue(0f);
         Game.Frames(30);
-        float mid = Vol("bus:/SFX/Cave Reverb");
+        float mid = Game.BusVolume("bus:/SFX/Cave Reverb");
         Assert.InRange(mid, 0.3f, 0.7f);
 
         audio.ChangeCaveReverbValue(1f);
-        Assert.Equal(mid, Vol("bus:/SFX/Cave Reverb"));
+        Assert.Equal(mid, Game.BusVolume("bus:/SFX/Cave Reverb"));
         Game.Frames(30);
-        Assert.InRange(Vol("bus:/SFX/Cave Reverb"), mid + 0.1f, 0.95f);
+        Assert.InRange(Game.BusVolume("bus:/SFX/Cave Reverb"), mid + 0.1f, 0.95f);
         Game.Frames(35);
-        Assert.Equal(1f, Vol("bus:/SFX/Cave Reverb"));
+        Assert.Equal(1f, Game.BusVolume("bus:/SFX/Cave Reverb"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -103,33 +97,33 @@ public class AudioTests
         audio.ChangeMasterVolume(0f);
         Game.Frames(30);
         audio.SetMasterVolume(0.9f);
-        Assert.Equal(0.9f, Vol("bus:/"));
+        Assert.Equal(0.9f, Game.BusVolume("bus:/"));
         Game.Frames(40);
-        Assert.Equal(0f, Vol("bus:/"));
+        Assert.Equal(0f, Game.BusVolume("bus:/"));
 
         audio.ChangeMusicVolume(0.3f);
         audio.ChangeSFXVolume(0.4f);
         audio.ChangeVoiceVolume(0.6f);
         Assert.True(audio.ManagerIsLerping());
         Game.Frames(30);
-        Assert.InRange(Vol("bus:/Voice"), 0.7f, 0.9f);
+        Assert.InRange(Game.BusVolume("bus:/Voice"), 0.7f, 0.9f);
         Game.Frames(35);
         Assert.False(audio.ManagerIsLerping());
-        Assert.Equal(0.3f, Vol("bus:/Music"));
-        Assert.Equal(0.4f, Vol("bus:/SFX"));
-        Assert.Equal(0.6f, Vol("bus:/Voice"));
+        Assert.Equal(0.3f, Game.BusVolume("bus:/Music"));
+        Assert.Equal(0.4f, Game.BusVolume("bus:/SFX"));
+        Assert.Equal(0.6f, Game.BusVolume("bus:/Voice"));
 
         audio.SetSFXVolume(0.7f, true);
-        Assert.Equal(0.7f, Vol("bus:/SFX"));
-        Assert.Equal(0.7f, Vol("bus:/SFX/Environment"));
+        Assert.Equal(0.7f, Game.BusVolume("bus:/SFX"));
+        Assert.Equal(0.7f, Game.BusVolume("bus:/SFX/Environment"));
 
         // The same gameplay target again does not restart the fade
         audio.ChangeGameplayVolume(0.5f);
         Game.Frames(30);
         audio.ChangeGameplayVolume(0.5f);
         Game.Frames(35);
-        Assert.Equal(0.5f, Vol("bus:/Music"));
-        Assert.Equal(0.5f, Vol("bus:/SFX/Character"));
+        Assert.Equal(0.5f, Game.BusVolume("bus:/Music"));
+        Assert.Equal(0.5f, Game.BusVolume("bus:/SFX/Character"));
 
         audio.PauseVoiceAudio(true);
         audio.MuteVoiceAudio(true);

@@ -1,4 +1,3 @@
-using FMODUnity;
 using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,8 +40,7 @@ public class ControllerTests
         Assert.True(man.menuManager.pausePanel.activeSelf && man.menuManager.pauseBackground.activeSelf);
         Assert.True(Maps.IsEnabled("Menu") && !Maps.IsEnabled("Gameplay"));
         Game.Frames(60);
-        RuntimeManager.GetBus("bus:/Music").getVolume(out float music);
-        Assert.True(music < 1f);
+        Assert.True(Game.BusVolume("bus:/Music") < 1f);
         Assert.Same(ReInput.controllers.Keyboard, man.platformManager.platformControl.GetController());
         Assert.Equal(ControllerType.Keyboard, man.platformManager.GetControllerType());
         Assert.Equal(2, changes);

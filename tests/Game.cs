@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
+using FMODUnity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,6 +46,12 @@ public static class Game
         Engine.LoadFirstScenes(firstScenes);
         Until(() => SceneManager.sceneCount > 1 && !LevelsManager.loadingScene && !man.levelsManager.startScene &&
                     !man.levelsManager.fader.gameObject.activeSelf && !man.levelsManager.IsFading());
+    }
+
+    public static float BusVolume(string path)
+    {
+        RuntimeManager.GetBus(path).getVolume(out float volume);
+        return volume;
     }
 
     public static void Frames(int count)

@@ -11,12 +11,6 @@ public class OptionsTests
 {
     static Dictionary<string, string> Options => OptionsManager.optionsDictionary.serializableDictionary;
 
-    static float Bus(string path)
-    {
-        RuntimeManager.GetBus(path).getVolume(out float v);
-        return v;
-    }
-
     static AxisEventData Move(MoveDirection dir) => new AxisEventData(EventSystem.current) { moveDir = dir };
 
     static BaseEventData Data => new BaseEventData(EventSystem.current);
@@ -67,7 +61,7 @@ public class OptionsTests
         Game.Boot();
         Game.Until(() => man.optionsManager.FileWasLoaded);
         Assert.Equal("0.5", Options["MasterVolume"]);
-        Assert.Equal(0.5f, Bus("bus:/"));
+        Assert.Equal(0.5f, Game.BusVolume("bus:/"));
 
         man.platformManager.platformGameDataEngine.DeleteOptionsFile();
         Assert.False(File.Exists(file));
@@ -86,11 +80,11 @@ public class OptionsTests
         Select(music);
         ((IMoveHandler)music).OnMove(Move(MoveDirection.Left));
         Assert.Equal("0.5", Options["MusicVolume"]);
-        Assert.Equal(1f, Bus("bus:/Music"));
+        Assert.Equal(1f, Game.BusVolume("bus:/Music"));
         ((IPointerDownHandler)music).OnPointerDown(Pointer);
         ((IPointerUpHandler)music).OnPointerUp(Pointer);
         Assert.Equal("0.25", Options["MusicVolume"]);
-        Assert.Equal(0.25f, Bus("bus:/Music"));
+        Assert.Equal(0.25f, Game.BusVolume("bus:/Music"));
 
         ((IMoveHandler)music).OnMove(Move(MoveDirection.Up));
         Game.Frames(1);
@@ -105,7 +99,7 @@ public class OptionsTests
 
         ((ISubmitHandler)master).OnSubmit(Data);
         Assert.Equal("0", Options["MasterVolume"]);
-        Assert.Equal(0f, Bus("bus:/"));
+        Assert.Equal(0f, Game.BusVolume("bus:/"));
 
         // A move changes a value without applying it; leaving the options applies it
         UpdateOptionValue sprites = Row<GameOption, UpdateOptionValue>("InterfaceSprites", "Xbox", "PS4", "Switch");
@@ -133,13 +127,13 @@ public class OptionsTests
         ((IMoveHandler)row).OnMove(Move(MoveDirection.Right));
         Assert.Equal(1f, slider.value);
         ((IMoveHandler)row).OnMove(Move(MoveDirection.Left));
-        Assert.Equal(0.9f, Bus("bus:/"), 3);
+        Assert.Equal(0.9f, Game.BusVolume("bus:/"), 3);
         slider.value = 0.3f;
         ((IPointerUpHandler)row).OnPointerUp(Pointer);
         Assert.Equal("0.3", Options["MasterVolume"]);
         row.triggerChangeValue = true;
         Select(row);
-        Assert.Equal(0.4f, Bus("bus:/"), 3);
+        Assert.Equal(0.4f, Game.BusVolume("bus:/"), 3);
     }
 
     [Fact]

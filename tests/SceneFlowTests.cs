@@ -150,8 +150,7 @@ public class SceneFlowTests
         Game.Frames(40);
         lm.EndSceneTrigger((int)S.Level02ShapesOfAMemory, LevelsManager.FadeType.FadeToBlack, false, (int)S.Level01Birth);
         Game.Until(() => SceneManager.sceneCount == 1);
-        RuntimeManager.GetBus("bus:/").getVolume(out float master);
-        Assert.Equal(0f, master);
+        Assert.Equal(0f, Game.BusVolume("bus:/"));
         Done();
         AssertIn(S.Level02ShapesOfAMemory, new Color(0, 0, 0, 0));
     }

@@ -26,7 +26,6 @@ public class StartTests
         Game.Until(() => !man.levelsManager.fader.gameObject.activeSelf);
         Assert.Equal(0f, man.levelsManager.fader.color.a);
         Assert.False(man.levelsManager.LoadingPanel.activeSelf);
-        RuntimeManager.GetBus("bus:/").getVolume(out float master);
-        Assert.Equal(1f, master);
+        Assert.Equal(1f, Game.BusVolume("bus:/"));
     }
 }
