@@ -68,7 +68,7 @@ namespace Rewired
         {
             Joystick joystick = new Joystick();
             joysticks.Add(joystick);
-            players.GetPlayer(0).controllers.lastActive = joystick;
+            UseController(joystick);
 
             ControllerConnectedEvent?.Invoke(new ControllerStatusChangedEventArgs());
             return joystick;
@@ -96,7 +96,7 @@ namespace Rewired
         public static void PressKey(string keyName)
         {
             keyboard.Press(keyName);
-            players.GetPlayer(0).controllers.lastActive = keyboard;
+            UseController(keyboard);
         }
 
         // Stand-in only: input from this controller, which becomes player 0's last active controller.

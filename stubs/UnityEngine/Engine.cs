@@ -251,11 +251,7 @@ namespace UnityEngine
         static void Disable(MonoBehaviour mb)
         {
             Call(mb, "OnDisable");
-            foreach (Coroutine c in coroutines)
-            {
-                if (c.owner == mb)
-                    c.stopped = true;
-            }
+            mb.StopAllCoroutines();
         }
 
         static bool IsRunning(MonoBehaviour mb)
