@@ -183,24 +183,7 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
                 {
                     // The main file is read when it exists and parses, else the backup; the game
                     // data is replaced only by a file that was read.
-                    GameData loaded = null;
-                    try
-                    {
-                        loaded = File.Exists(filenameWithExtension) ? JsonUtility.FromJson<GameData>(File.ReadAllText(filenameWithExtension)) : null;
-                    }
-                    catch (Exception)
-                    {
-                    }
-                    if (loaded == null)
-                    {
-                        try
-                        {
-                            loaded = JsonUtility.FromJson<GameData>(File.ReadAllText(backupFilename));
-                        }
-                        catch (Exception)
-                        {
-                        }
-                    }
+                    GameData loaded = LoadJsonGamedata(filenameWithExtension) ?? LoadJsonGamedata(backupFilename);
                     if (loaded != null)
                     {
                         man.gameDataManager.gameData = loaded;
@@ -231,6 +214,21 @@ public class PCGameDataEngine : MonoBehaviour, IGameDataEngine
         // loadedFile is set even when no file was found, so later Load calls without forceLoad do
         // nothing.
         man.gameDataManager.loadedFile = true;
+    }
+
+    /// <summary>
+    /// Null when the file is missing or does not parse.
+    /// </summary>
+    private GameData LoadJsonGamedata(string filetoLoad)
+    {
+        try
+        {
+            return File.Exists(filetoLoad) ? JsonUtility.FromJson<GameData>(File.ReadAllText(filetoLoad)) : null;
+        }
+        catch (Exception)
+        {
+            return null;
+        }
     }
 
     private bool LoadBinaryGamedata(string filetoLoad, out GameData output)
