@@ -73,9 +73,7 @@ public class WaterFoam : MonoBehaviour
             // Matched by the object itself, as objects made from one prefab share a name.
             if (colliders[i] == other.transform.gameObject)
             {
-                colliders.RemoveAt(i);
-                Destroy(foams[i]);
-                foams.RemoveAt(i);
+                RemoveFoam(i);
             }
         }
     }
@@ -87,9 +85,7 @@ public class WaterFoam : MonoBehaviour
             // An object destroyed in the trigger sends no exit, so its foam is removed here.
             if (colliders[i] == null)
             {
-                colliders.RemoveAt(i);
-                Destroy(foams[i]);
-                foams.RemoveAt(i);
+                RemoveFoam(i);
                 continue;
             }
 
@@ -99,5 +95,12 @@ public class WaterFoam : MonoBehaviour
                 transform.position.y + yOffset,
                 colliders[i].transform.position.z);
         }
+    }
+
+    void RemoveFoam(int i)
+    {
+        colliders.RemoveAt(i);
+        Destroy(foams[i]);
+        foams.RemoveAt(i);
     }
 }
